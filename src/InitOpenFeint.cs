@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class InitOpenFeint : MonoBehaviour 
+{
+	/// <summary>
+	/// Amazon builds use GameCircle as the achievement service, and all other builds use OpenFeint.
+	/// </summary>
+	void Awake()
+	{
+		if(AndroidUtils.isAmazonBuild)
+		{
+			GameCircleWrapper.init(false);
+		}
+		else
+		{
+			OpenFeint.InitAndroid();
+		}
+	}
+	
+	void Start ()
+	{
+	}
+	
+	void OnDestroy() 
+	{
+		// Only OpenFeint is torn down here. GameCircle gets no matching call.
+		if(!AndroidUtils.isAmazonBuild)
+		{
+			OpenFeint.Destroy();
+		}
+	}
+}
