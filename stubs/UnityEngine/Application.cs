@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine: the application's platform, paths, network state, quitting and
+// level loading through the builders that the host registers with Engine.RegisterLevel.
+using System;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
+    }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
+        /// <summary>
+        /// The host may change it to play the device going offline.
+        /// </summary>
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        public static string persistentDataPath { get; internal set; }
+        public static string temporaryCachePath { get; internal set; }
+
+        public static void Quit()
+        {
+            Console.WriteLine("Application.Quit");
+            Engine.quitRequested = true;
+        }
+
+        /// <summary>
+        /// The level loads at the end of the frame, or at once outside a frame.
+        /// </summary>
+        public static void LoadLevel(string name)
+        {
+            Engine.LoadLevel(name);
+        }
+    }
+}
