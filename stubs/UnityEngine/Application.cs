@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: the application's platform, paths, network state, quitting and
-// level loading through the builders that the host registers with Engine.RegisterLevel.
+// level loading through the builders that the host registers with Engine.RegisterLevel, and the
+// URLs opened.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -33,6 +35,17 @@ namespace UnityEngine
 
         public static string persistentDataPath { get; internal set; }
         public static string temporaryCachePath { get; internal set; }
+
+        /// <summary>
+        /// The URLs given to OpenURL, oldest first.
+        /// </summary>
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static void OpenURL(string url)
+        {
+            Console.WriteLine("Application.OpenURL " + url);
+            openedURLs.Add(url);
+        }
 
         public static void Quit()
         {

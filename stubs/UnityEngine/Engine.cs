@@ -37,6 +37,11 @@ namespace UnityEngine
         public static string loadedLevelName { get; private set; }
 
         /// <summary>
+        /// Raised at the end of Reset, so the plug-in stand-ins drop their state with the world.
+        /// </summary>
+        public static event Action onReset;
+
+        /// <summary>
         /// Drops every object, coroutine and level builder, sets time back to 0 and points
         /// PlayerPrefs and the application's paths at the folder.
         /// </summary>
@@ -70,6 +75,12 @@ namespace UnityEngine
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Directory.CreateDirectory(Application.persistentDataPath);
             Directory.CreateDirectory(Application.temporaryCachePath);
+            Application.openedURLs.Clear();
+            Handheld.movies.Clear();
+            if (onReset != null)
+            {
+                onReset();
+            }
         }
 
         public static void RegisterLevel(string name, Action builder)
