@@ -1,0 +1,45 @@
+// Stand-in for the Prime31 Facebook plug-in's Android session calls. The login dialog logs in
+// Facebook.instance.loginId at once and raises FacebookManager's events; before init no dialog
+// opens and nothing answers.
+namespace Prime31
+{
+    public static class FacebookAndroid
+    {
+        public static void init(string appId)
+        {
+            PluginCalls.Add("FacebookAndroid.init {0}", appId);
+            Facebook.instance.appId = appId;
+        }
+
+        public static void login()
+        {
+            PluginCalls.Add("FacebookAndroid.login");
+            Facebook graph = Facebook.instance;
+            if (graph.appId == null)
+            {
+                return;
+            }
+            if (graph.loginId != null && graph.users.ContainsKey(graph.loginId))
+            {
+                graph.sessionId = graph.loginId;
+                FacebookManager.OnLoginSucceeded();
+            }
+            else
+            {
+                FacebookManager.OnLoginFailed("The user refused the login.");
+            }
+        }
+
+        public static void logout()
+        {
+            PluginCalls.Add("FacebookAndroid.logout");
+            Facebook.instance.sessionId = null;
+        }
+
+        public static bool isSessionValid()
+        {
+            PluginCalls.Add("FacebookAndroid.isSessionValid");
+            return Facebook.instance.sessionId != null;
+        }
+    }
+}
