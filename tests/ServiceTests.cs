@@ -1,0 +1,126 @@
+using Dravevia;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class ServiceTests : World
+{
+    TwitterWrapper StartTwitter()
+    {
+        ConfigHandler.Init(null);
+        TwitterWrapper twitter = null;
+        Engine.BuildScene(() => twitter = Add<TwitterWrapper>("Twitter"));
+        Assert.Same(twitter, TwitterWrapper.instance);
+        Assert.False(twitter.CanPost());
+        Engine.Frame();
+        return twitter;
+    }
+
+    [Fact]
+    public void TwitterPostsTextAndImageAfterLoggingIn()
+    {
+        TwitterWrapper twitter = StartTwitter();
+        Assert.True(twitter.CanPost());
+        TwitterAndroid.account = "player";
+
+        twitter.textToPost = "First";
+        twitter.Post();
+        twitter.textToPost = "Second";
+        twitter.imageToPost = new byte[3];
+        twitter.Post();
+
+        Assert.Equal(new string[] { "player: First", "player: Second [3 bytes]" }, TwitterAndroid.posts);
+        Assert.Single(PluginCalls.lines, "TwitterAndroid.showLoginDialog");
+    }
+
+    [Fact]
+    public void TwitterPostsNothingWithoutLoginOrText()
+    {
+        TwitterWrapper twitter = StartTwitter();
+        twitter.textToPost = "Refused";
+        twitter.Post();
+        Engine.Run(7f);
+        int checks = PluginCalls.lines.Count;
+        Engine.Run(2f);
+        // The wrapper has given up waiting for the login.
+        Assert.Equal(checks, PluginCalls.lines.Count);
+
+        TwitterAndroid.account = "player";
+        twitter.textToPost = "";
+        twitter.Post();
+        Assert.Empty(TwitterAndroid.posts);
+        Assert.Single(PluginCalls.lines, "TwitterAndroid.showLoginDialog");
+    }
+
+    [Fact]
+    public void AchievementServiceIsGameCircleOnAmazonAndOpenFeintElsewhere()
+    {
+        bool amazon = AndroidUtils.isAmazonBuild;
+        try
+        {
+            foreach (bool isAmazon in new bool[] { true, false })
+            {
+                AndroidUtils.isAmazonBuild = isAmazon;
+                Object.Destroy(Add<InitOpenFeint>("Achievements").gameObject);
+            }
+        }
+        finally
+        {
+            AndroidUtils.isAmazonBuild = amazon;
+        }
+        Assert.Equal(new string[] { "GameCircleWrapper.init False", "OpenFeint.InitAndroid", "OpenFeint.Destroy" }, PluginCalls.lines);
+    }
+
+    [Fact]
+    public void SpinnerShowsAndHidesTheProgressDialog()
+    {
+        Spinner.Show();
+        Spinner.ShowBezeled("Posting");
+        Spinner.Hide();
+        Assert.Equal(new string[] { "EtceteraAndroid.showProgressDialog '' 'Loading'", "EtceteraAndroid.hideProgressDialog" }, PluginCalls.lines);
+    }
+
+    [Fact]
+    public void SplashMoviePlaysTheSecondMovieThenDisablesItself()
+    {
+        SplashMovie splash = Add<SplashMovie>("Splash");
+        foreach (string name in new string[] { "fits.mp4", "second.mp4", "third.mp4" })
+        {
+            splash.m_MovieList.Add(new SplashMovie.Movie { m_Platform = RuntimePlatform.Android, m_ScreenWidth = Screen.width, m_ScreenHeight = Screen.height, m_Name = name });
+        }
+        SplashMovie.instance.Play();
+        Assert.Equal(new string[] { "second.mp4 CancelOnInput None" }, Handheld.movies);
+        Assert.False(splash.enabled);
+    }
+
+    [Fact]
+    public void CoreLocationIsTheLatestAndTakesItsCallbacks()
+    {
+        Add<CoreLocation>("First");
+        CoreLocation latest = Add<CoreLocation>("Latest");
+        Assert.Same(latest, CoreLocation.instance);
+        latest.SendMessage("LocationServicesDidUpdate", new CoreLocationData());
+        latest.SendMessage("DidFailWithError", "denied");
+        Assert.Null(latest.location);
+    }
+
+    [Fact]
+    public void LocalNotificationIsScheduled()
+    {
+        Add<LocalNotifications>("Notifications");
+        LocalNotifications.instance.CreateNew(30, "Come back");
+        Assert.Equal(new string[] { "EtceteraAndroid.scheduleNotification 30 Come back" }, PluginCalls.lines);
+    }
+
+    [Fact]
+    public void RateAndMoreGamesOpenTheirPagesFromTheConfig()
+    {
+        ConfigHandler.Init(null);
+        Add<RateThisApp>("Rate");
+        Add<MoreFromTheEVLEDEX>("More");
+        RateThisApp.instance.RateNow();
+        MoreFromTheEVLEDEX.instance.Show();
+        Assert.Equal(new string[] { ConfigHandler.GetString("RateThisAppURL"), ConfigHandler.GetString("MoreGamesURL") }, Application.openedURLs);
+        Assert.StartsWith("http", Application.openedURLs[1]);
+    }
+}
