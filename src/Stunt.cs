@@ -1,0 +1,12 @@
+/// <summary>
+/// What a stunt's score measures.
+/// </summary>
+public class Stunt
+{
+    public enum Measure
+    {
+        time,
+        distance,
+        points
+    }
+}
