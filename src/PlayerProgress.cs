@@ -234,11 +234,15 @@ public static class PlayerProgress
     }
 
     /// <summary>
-    /// 1 when the stunt is bought or free.
+    /// 1 when the stunt is bought, or free and opened by progress.
     /// </summary>
     public static int GetHasPlayerBoughtStunt(uint stunt)
     {
-        return (m_bought[stunt] != 0 || StuntDataManager.GetStuntCostType((int)stunt) == StuntDataManager.StuntCostType.Free) ? 1 : 0;
+        // A free stunt is the player's once progress opens it; opened only by everything being
+        // open, it shows as FREE.
+        bool free = StuntDataManager.GetStuntCostType((int)stunt) == StuntDataManager.StuntCostType.Free;
+        bool openedByProgress = StuntDataManager.GetGroupNumForStunt(stunt) == 0 || StuntDataManager.IsStuntOpenedByProgress((int)stunt);
+        return (m_bought[stunt] != 0 || (free && openedByProgress)) ? 1 : 0;
     }
 
     public static int GetAttemptsAtPro(int stunt)

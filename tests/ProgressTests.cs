@@ -88,6 +88,10 @@ public class ProgressTests : World
         StartMenuScene();
         Assert.Equal(1, PlayerProgress.GetHasPlayerBoughtStunt(0));
         Assert.Equal(0, PlayerProgress.GetHasPlayerBoughtStunt(4));
+        PlayerProgress.SetEverythingOpen(1);
+        Assert.True(StuntDataManager.IsStuntOpen(12));
+        Assert.Equal(0, PlayerProgress.GetHasPlayerBoughtStunt(12));
+        PlayerProgress.SetEverythingOpen(0);
 
         Assert.True(Store.comp.BuyStuntForCoins(4, 150));
         Assert.False(Store.comp.BuyStuntForCoins(5, 200));
