@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Runs the menu pages: shows the first page once the scene's components have started, and keeps
+/// the history of pages that PreviousPage goes back through. A page change happens on the next
+/// frame, so a page can ask for one while a broadcast is being delivered to it.
+/// </summary>
+public class MainMenu : MonoBehaviour
+{
+    public NewMenuPage m_FirstPage;
+    public NewMenuPage m_StageSelectPage;
+    /// <summary>
+    /// Set in builds that nag the player each time the top menu shows.
+    /// </summary>
+    public bool m_ShowNagPopupBox = false;
+
+    /// <summary>
+    /// The welcome popup shows once a run.
+    /// </summary>
+    static bool s_WelcomePopupBoxShown = false;
+
+    static MainMenu m_Component;
+
+    Stack<NewMenuPage> m_History = new Stack<NewMenuPage>();
+    NewMenuPage m_CurrentPage;
+
+    public static MainMenu comp { get { return m_Component; } }
+
+    public static Color lockedButtonColour { get { return new Color(0.5f, 0.5f, 0.5f); } }
+
+    public bool canShowWelcomePopupBox { get { return !s_WelcomePopupBoxShown; } }
+
+    public bool canShowNagPopupBox { get { return m_ShowNagPopupBox; } }
+
+    void Awake()
+    {
+        m_Component = this;
+    }
+
+    void Start()
+    {
+        GoToPage(m_FirstPage);
+    }
+
+    public void WelcomePopupBoxHasBeenShown()
+    {
+        s_WelcomePopupBoxShown = true;
+    }
+
+    public void GoToPage(NewMenuPage page)
+    {
+        StartCoroutine(ShowPage(page, true));
+    }
+
+    /// <summary>
+    /// Does nothing on the first page.
+    /// </summary>
+    public void PreviousPage()
+    {
+        if (m_History.Count > 0)
+        {
+            StartCoroutine(ShowPage(m_History.Pop(), false));
+        }
+    }
+
+    IEnumerator ShowPage(NewMenuPage page, bool keepHistory)
+    {
+        yield return null;
+
+        if (m_CurrentPage != null)
+        {
+            m_CurrentPage.Disable();
+            if (keepHistory)
+            {
+                m_History.Push(m_CurrentPage);
+            }
+        }
+        m_CurrentPage = page;
+        page.Enable();
+    }
+}
