@@ -2,7 +2,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// The hub of the game, in the menu scene. Its Awake loads the config and the text strings; it
+/// The hub of the game, in the menu scene. Its Awake loads the config, the text strings and the player's progress; it
 /// keeps the player's selections, the analytics and the screen overlay.
 /// </summary>
 public class Game : MonoBehaviour
@@ -23,7 +23,7 @@ public class Game : MonoBehaviour
     const float EasternGlyphWidth = 30f;
 
     /// <summary>
-    /// The device's language, by its English name.
+    /// The device's language, by its English name, set from the device when Game wakes.
     /// </summary>
     public static string systemLanguage = "English";
 
@@ -62,8 +62,10 @@ public class Game : MonoBehaviour
         m_Component = this;
         m_Analytics = new Analytics();
 
+        systemLanguage = Application.systemLanguage.ToString();
         Dravevia.ConfigHandler.Init(null);
         Dravevia.TextHandler.Init();
+        PlayerProgress.LoadPlayerProgress();
     }
 
     public bool IsPlayingGoal()

@@ -24,8 +24,26 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
+    public enum SystemLanguage
+    {
+        Chinese,
+        English,
+        French,
+        German,
+        Italian,
+        Japanese,
+        Korean,
+        Spanish,
+        Unknown
+    }
+
     public static class Application
     {
+        /// <summary>
+        /// The device's language; the host may change it.
+        /// </summary>
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         /// <summary>

@@ -73,6 +73,7 @@ namespace UnityEngine
             Application.persistentDataPath = Path.Combine(dataFolder, "files");
             Application.temporaryCachePath = Path.Combine(dataFolder, "cache");
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Application.systemLanguage = SystemLanguage.English;
             Directory.CreateDirectory(Application.persistentDataPath);
             Directory.CreateDirectory(Application.temporaryCachePath);
             Application.openedURLs.Clear();
