@@ -29,6 +29,21 @@ namespace UnityEngine
 
         public Transform transform { get { return m_Transform; } }
 
+        /// <summary>
+        /// The first active object of that name.
+        /// </summary>
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in Engine.AllGameObjects())
+            {
+                if (go.m_Active && go.name == name)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
         public GameObject gameObject { get { return this; } }
 
         public bool active

@@ -41,4 +41,19 @@ namespace UnityEngine
             m_AddedForce += force;
         }
     }
+
+    /// <summary>
+    /// What OnCollisionEnter is given; the host's physics makes it.
+    /// </summary>
+    public class Collision
+    {
+        Vector3 m_RelativeVelocity;
+
+        public Collision(Vector3 relativeVelocity)
+        {
+            m_RelativeVelocity = relativeVelocity;
+        }
+
+        public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
+    }
 }
