@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's scenes as the host registers them for Application.LoadLevel: the menu scene, and
-/// the stunt scene under each stunt's scene name.
+/// the stunt scene under each stunt's scene name. Both start from the objects that live through
+/// every scene, made once.
 /// </summary>
 public static class Scenes
 {
@@ -15,5 +16,53 @@ public static class Scenes
         {
             Engine.RegisterLevel(StuntDataManager.GetScene(stunt), StuntScene.Build);
         }
+    }
+
+    /// <summary>
+    /// The game object and its services, kept through level loads; made by the first scene.
+    /// </summary>
+    public static void BuildLasting()
+    {
+        if (Game.comp != null)
+        {
+            return;
+        }
+        GameObject game = new GameObject("Game");
+        game.AddComponent<DontDestroyOnLoad>();
+        game.AddComponent<BroadcastManager>();
+        game.AddComponent<JobManager>();
+        game.AddComponent<Integrity>();
+        game.AddComponent<Game>().m_ScreenOverlay = game.AddComponent<ScreenOverlay>();
+        game.AddComponent<AlternateFonts>();
+        game.AddComponent<UIAudio>();
+        game.AddComponent<Store>();
+        game.AddComponent<TwitterWrapper>();
+        game.AddComponent<InitOpenFeint>();
+        game.AddComponent<CoreLocation>();
+        game.AddComponent<LocalNotifications>();
+        game.AddComponent<RateThisApp>();
+        game.AddComponent<MoreFromTheEVLEDEX>();
+
+        GameObject widgetBar = Child(game, "Widget Bar");
+        widgetBar.AddComponent<WidgetBar>().m_BlendRenderer = Renderer(game, "Blend");
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    /// <summary>
+    /// A control renderer with the menus' font sheet.
+    /// </summary>
+    public static NuiControlRenderer Renderer(GameObject parent, string name)
+    {
+        NuiControlRenderer renderer = Child(parent, name + " Renderer").AddComponent<NuiControlRenderer>();
+        renderer.m_Material = new Material();
+        renderer.m_FontSheet = ScriptableObject.CreateInstance<NuiFontSheetAsset>();
+        renderer.m_FontSheet.m_Definitions = Resources.Load("font", typeof(TextAsset)) as TextAsset;
+        return renderer;
     }
 }
