@@ -5,9 +5,10 @@ using UnityEngine;
 /// <summary>
 /// Runs the menu pages: shows the first page once the scene's components have started, and keeps
 /// the history of pages that PreviousPage goes back through. A page change happens on the next
-/// frame, so a page can ask for one while a broadcast is being delivered to it.
+/// frame, so a page can ask for one while a broadcast is being delivered to it. It leaves the
+/// menu on MainMenuBroadcast.
 /// </summary>
-public class MainMenu : MonoBehaviour
+public class MainMenu : MonoBehaviour, IBroadcastListener
 {
     public NewMenuPage m_FirstPage;
     public NewMenuPage m_StageSelectPage;
@@ -25,6 +26,7 @@ public class MainMenu : MonoBehaviour
 
     Stack<NewMenuPage> m_History = new Stack<NewMenuPage>();
     NewMenuPage m_CurrentPage;
+    BroadcastListenerHelper m_BroadcastListenerHelper;
 
     public static MainMenu comp { get { return m_Component; } }
 
@@ -41,7 +43,25 @@ public class MainMenu : MonoBehaviour
 
     void Start()
     {
+        m_BroadcastListenerHelper = new BroadcastListenerHelper(BroadcastManager.comp, this, new string[] { "MainMenuBroadcast" });
+        m_BroadcastListenerHelper.Attach();
         GoToPage(m_FirstPage);
+    }
+
+    void OnDestroy()
+    {
+        m_BroadcastListenerHelper.Detach();
+    }
+
+    /// <summary>
+    /// OpenStunt loads the selected stunt's scene. The garage is not among the game's scenes, so
+    /// OpenGarage loads the stunt's scene too, with Game's selected car.
+    /// </summary>
+    public bool Listen(IBroadcast broadcast)
+    {
+        Dev.Log("MainMenu: {0} stunt {1} car {2}", broadcast.content, Game.comp.selectedStunt, Game.comp.selectedCar);
+        Application.LoadLevel(StuntDataManager.GetScene((int)Game.comp.selectedStunt));
+        return false;
     }
 
     public void WelcomePopupBoxHasBeenShown()
