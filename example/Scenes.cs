@@ -36,6 +36,10 @@ public static class Scenes
         game.AddComponent<AlternateFonts>();
         game.AddComponent<UIAudio>();
         game.AddComponent<Store>();
+        game.AddComponent<AdMob>();
+        game.AddComponent<ModalAd>();
+        game.AddComponent<FacebookWrapper>();
+        Child(game, "Facebook Events").AddComponent<Prime31.FacebookEventListener>();
         game.AddComponent<TwitterWrapper>();
         game.AddComponent<InitOpenFeint>();
         game.AddComponent<CoreLocation>();

@@ -544,7 +544,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (!owner.gameObject.m_Active)
+            if (owner.m_Destroyed || !owner.gameObject.m_Active)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;

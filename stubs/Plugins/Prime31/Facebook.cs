@@ -40,7 +40,7 @@ namespace Prime31
 
         /// <summary>
         /// The id of the user who logs in at the login dialog; the login is refused while it names
-        /// no user of the graph.
+        /// no user of the graph, and gets no answer while it is null.
         /// </summary>
         public string loginId;
 

@@ -1,6 +1,6 @@
 // Stand-in for the Prime31 Facebook plug-in's Android session calls. The login dialog logs in
-// Facebook.instance.loginId at once and raises FacebookManager's events; before init no dialog
-// opens and nothing answers.
+// Facebook.instance.loginId at once and raises FacebookManager's events; before init, or while
+// nobody is at the dialog (loginId null), nothing answers.
 namespace Prime31
 {
     public static class FacebookAndroid
@@ -15,11 +15,11 @@ namespace Prime31
         {
             PluginCalls.Add("FacebookAndroid.login");
             Facebook graph = Facebook.instance;
-            if (graph.appId == null)
+            if (graph.appId == null || graph.loginId == null)
             {
                 return;
             }
-            if (graph.loginId != null && graph.users.ContainsKey(graph.loginId))
+            if (graph.users.ContainsKey(graph.loginId))
             {
                 graph.sessionId = graph.loginId;
                 FacebookManager.OnLoginSucceeded();
