@@ -1,11 +1,17 @@
 // Stands in for the analytics service's client library that the game's Analytics class sends its
-// events to. Nothing leaves the device: each call prints one line and keeps it in `calls`.
+// events to. Nothing leaves the device: each call prints one line and keeps it in `calls`, emptied
+// with the world by Engine.Reset.
 using System;
 using System.Collections.Generic;
 
 public static class AnalyticsService
 {
     public static readonly List<string> calls = new List<string>();
+
+    static AnalyticsService()
+    {
+        UnityEngine.Engine.onReset += calls.Clear;
+    }
 
     /// <summary>
     /// An event with its parameters as name, value pairs.
