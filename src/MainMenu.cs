@@ -44,6 +44,11 @@ public class MainMenu : MonoBehaviour
         GoToPage(m_FirstPage);
     }
 
+    void Update()
+    {
+        Achievements.AchievementsUpdateEveryFrameFromFrontEnd();
+    }
+
     public void WelcomePopupBoxHasBeenShown()
     {
         s_WelcomePopupBoxShown = true;

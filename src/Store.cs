@@ -1,12 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// The in-game store: stunts bought with the game's own coins and dollars.
+/// The in-game store: stunts bought with the game's own coins and dollars, and the race permits
+/// popup.
 /// </summary>
 public class Store : MonoBehaviour
 {
     static private Store m_Component = null;
     static public Store comp { get { return m_Component; } }
+
+    public PermitsPopupBox m_PermitsPopupBox;
 
     void Awake()
     {
@@ -31,6 +34,12 @@ public class Store : MonoBehaviour
         }
         PlayerProgress.m_dollars -= cost;
         return BuyStunt(stunt);
+    }
+
+    public void OpenPermitsPopup(bool showingAsReward)
+    {
+        m_PermitsPopupBox.SetShowingAsReward(showingAsReward);
+        m_PermitsPopupBox.Open();
     }
 
     bool BuyStunt(int stunt)

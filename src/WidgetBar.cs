@@ -2,11 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// The bar of widgets over the menu pages. Its Back button queues WidgetBarBroadcast Back, which
-/// the enabled page hears. It takes no touches while a popup is open.
+/// the enabled page hears. It takes no touches while a popup is open. It holds the XP and
+/// viewer rewards popups that the stunt scene opens.
 /// </summary>
 public class WidgetBar : CustomMonoBehaviour, IBroadcastListener
 {
 	public NuiControlRenderer m_BlendRenderer;
+	public XpPopupBox m_XpPopupBox;
+	public ViewerRewardsPopupBox m_ViewerRewardsPopupBox;
 
 	static WidgetBar m_Component;
 

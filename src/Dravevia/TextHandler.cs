@@ -21,6 +21,7 @@ namespace Dravevia {
                     m_Strings[line.Substring(0, tab)] = line.Substring(tab + 1);
                 }
             }
+            ChallengeManager.SetUpChallengeHeadings();
         }
 
         /// <summary>
