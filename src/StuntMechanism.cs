@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Measures a challenge's run in the stunt's measure while the player drives: the time taken, the
 /// distance covered, or points for speed (one a second for each km/h). Its object is the finish
-/// trigger: the car entering it queues StuntMechanismBroadcast Completed. A run still going after
+/// trigger: the player's car entering it queues StuntMechanismBroadcast Completed. A run still going after
 /// m_TimeLimit seconds can no longer finish, and queues Failed.
 /// </summary>
 public class StuntMechanism : MonoBehaviour
@@ -72,7 +72,7 @@ public class StuntMechanism : MonoBehaviour
 
 	void OnTriggerEnter( Collider other )
 	{
-		if( m_Running && other.gameObject == Car.go )
+		if( m_Running && Car.PlayerIsInControl && other.gameObject == Car.go )
 		{
 			End( StuntMechanismBroadcast.Content.Completed );
 		}
