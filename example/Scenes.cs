@@ -47,8 +47,17 @@ public static class Scenes
         game.AddComponent<RateThisApp>();
         game.AddComponent<MoreFromTheEVLEDEX>();
 
-        GameObject widgetBar = Child(game, "Widget Bar");
-        widgetBar.AddComponent<WidgetBar>().m_BlendRenderer = Renderer(game, "Blend");
+        NuiControlRenderer blend = Renderer(game, "Blend");
+        NuiControlRenderer text = Renderer(game, "Text");
+        WidgetBar widgetBar = Child(game, "Widget Bar").AddComponent<WidgetBar>();
+        widgetBar.m_BlendRenderer = blend;
+        widgetBar.m_XpPopupBox = Popup<XpPopupBox>(game, "Xp", blend);
+        widgetBar.m_XpPopupBox.m_TextRenderer = text;
+        widgetBar.m_ViewerRewardsPopupBox = Popup<ViewerRewardsPopupBox>(game, "Viewer Rewards", blend);
+        widgetBar.m_ViewerRewardsPopupBox.m_TextRenderer = text;
+        Store store = game.GetComponent<Store>();
+        store.m_PermitsPopupBox = Popup<PermitsPopupBox>(game, "Permits", blend);
+        store.m_PermitsPopupBox.m_TextRenderer = text;
     }
 
     public static GameObject Child(GameObject parent, string name)
@@ -56,6 +65,13 @@ public static class Scenes
         GameObject child = new GameObject(name);
         child.transform.parent = parent.transform;
         return child;
+    }
+
+    public static T Popup<T>(GameObject parent, string name, NuiControlRenderer blendRenderer) where T : PopupBox
+    {
+        T popup = Child(parent, name + " Popup").AddComponent<T>();
+        popup.m_BlendRenderer = blendRenderer;
+        return popup;
     }
 
     /// <summary>

@@ -1,0 +1,296 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class StuntTests : World, IBroadcastListener
+{
+    static readonly CustomTouch s_Touch = new CustomTouch(Vector2.zero);
+
+    List<string> m_Heard = new List<string>();
+
+    bool IBroadcastListener.Listen(IBroadcast broadcast)
+    {
+        SpecialTypeBroadcast.Content content = (SpecialTypeBroadcast.Content)broadcast.content;
+        m_Heard.Add(content.m_Id + " " + content.m_SpecialType);
+        return false;
+    }
+
+    /// <summary>
+    /// Loads a stunt's scene as quick play does, with a menu scene to come back to, and runs its
+    /// intro (the first intro's long wait is the first test's).
+    /// </summary>
+    static void Load(uint stunt, uint challenge, int goal = -1, Action menu = null)
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        Scenes.Register();
+        Engine.RegisterLevel(Scenes.menu, menu ?? (() => { }));
+        SetFirstIntro(false);
+        Game.comp.selectedStunt = stunt;
+        Game.comp.selectedChallenge = challenge;
+        Game.comp.selectedGoal = goal;
+        Application.LoadLevel(StuntDataManager.GetScene((int)stunt));
+        Engine.Run(1.5f);
+    }
+
+    static void SetFirstIntro(bool first)
+    {
+        typeof(StuntUI).GetField("havedelayedshowingplaybutton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, !first);
+    }
+
+    static NuiControl Find(NuiControl control, string name)
+    {
+        if (control.name == name)
+        {
+            return control;
+        }
+        foreach (NuiControl child in control.children)
+        {
+            NuiControl found = Find(child, name);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    static NuiControl Control(string root, string name)
+    {
+        return Find(Array.Find(NuiRoot.roots, r => r.name == root), name);
+    }
+
+    static bool Shown(string name, string root = "in stunt ui")
+    {
+        return !Control(root, name).hidden;
+    }
+
+    static void Tap(string name, string root = "in stunt ui")
+    {
+        Control(root, name).TouchEnded(s_Touch);
+        Engine.Run(0.1f);
+    }
+
+    static void Enter(string trigger)
+    {
+        GameObject.Find(trigger).SendMessage("OnTriggerEnter", Car.comp.GetComponent<Collider>());
+        Engine.Frame();
+    }
+
+    static void Hit(float speed)
+    {
+        Car.comp.SendMessage("OnCollisionEnter", new Collision(new Vector3(0f, 0f, speed)));
+        Engine.Frame();
+    }
+
+    /// <summary>
+    /// PLAY, then the finish after that many seconds.
+    /// </summary>
+    static void Drive(float seconds)
+    {
+        Tap("play");
+        Engine.Run(seconds);
+        Enter("Finish");
+    }
+
+    static void NoAdAskedFor()
+    {
+        typeof(ModalAd).GetField("m_ShowResult", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static bool Reported(string line)
+    {
+        return PluginCalls.lines.Contains(line);
+    }
+
+    [Fact]
+    public void StuntRunFromIntroToResult()
+    {
+        Load(0, 0);
+        SetFirstIntro(true);
+        Application.LoadLevel(StuntDataManager.GetScene(0));
+        Engine.Run(9.5f);
+        Assert.False(Shown("play"));
+        Engine.Run(1f);
+        Assert.True(Shown("play"));
+        Tap("play");
+        Assert.True(Car.PlayerIsInControl);
+        Assert.False(Shown("play"));
+        Assert.Equal(3, PlayerProgress.GetRacePermits());
+        Engine.Run(10f);
+        Enter("Finish");
+
+        Assert.False(Car.PlayerIsInControl);
+        Assert.True(StuntDataManager.QuickCheckForGoldTrophy(0, 0));
+        Assert.Equal(RewardHandler.rewardFlags.R_NOVICEGOLDBEATENNOTROPHY, RewardHandler.GetLastReward());
+        Assert.Equal("0:10.10", PlayerProgress.GetCurrentPersonalBestString(0, 0));
+        Assert.Equal(PlayerProgress.PreviousGameType.STUNT, PlayerProgress.m_previousgametype);
+        Engine.Frame();
+        Assert.True(Shown("score", "scoreboard"));
+        Engine.Run(5.6f);
+        Assert.False(Shown("score", "scoreboard"));
+        // A first medal below pro steers the player to the next stage: no PLAY AGAIN or CONTINUE.
+        Assert.True(Shown("specialbutton"));
+        Assert.False(Shown("next"));
+        Assert.False(Shown("play again"));
+        Assert.True(Shown("facebook"));
+        Assert.True(Shown("twitter"));
+        Assert.True(Shown("medal", "Won A Medal Popup"));
+        Tap("specialbutton");
+        Assert.True(Shown("medal", "Won A Medal Popup"));
+        Tap("back", "Won A Medal Popup");
+        Tap("specialbutton");
+        Engine.Run(1f);
+        Assert.Equal(1u, Game.comp.selectedChallenge);
+        Assert.NotNull(GameObject.Find("Rookie Challenge"));
+        Assert.Null(GameObject.Find("Novice Challenge"));
+    }
+
+    [Fact]
+    public void ContinueAsksForAnAdThenGoesToTheMainMenuForABeginner()
+    {
+        Load(0, 0);
+        Drive(70f);
+        Assert.Equal(RewardHandler.rewardFlags.R_NONE, RewardHandler.GetLastReward());
+        Engine.Run(6f);
+        Assert.True(Shown("next"));
+        Assert.True(Shown("play again"));
+        NoAdAskedFor();
+        Tap("next");
+        Assert.False(ModalAd.showResult.Value);
+        Assert.Equal(Scenes.menu, Engine.loadedLevelName);
+    }
+
+    [Fact]
+    public void ContinueOpensTheEndOfStuntPopupPastTheBeginnerGoalsAndPlayAgainUsesAPermit()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+        RewardHandler.ChallengeCompleted(0, 0, 55f);
+        Load(0, 0);
+        Drive(70f);
+        Assert.Equal(2, PlayerProgress.GetRacePermits());
+        Engine.Run(6f);
+        // The upgrade lesson is due: CONTINUE alone, with no advert.
+        Assert.True(Shown("next"));
+        Assert.False(Shown("play again"));
+        NoAdAskedFor();
+        Tap("next");
+        Assert.Null(ModalAd.showResult);
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+        Assert.False(Shown("back", "End Of Stunt Popup"));
+        Assert.False(Shown("new stunt", "End Of Stunt Popup"));
+
+        Tap("play again", "End Of Stunt Popup");
+        Assert.Equal(1, PlayerProgress.GetRacePermits());
+        Assert.True(Car.PlayerIsInControl);
+        Assert.False(Shown("ok", "End Of Stunt Popup"));
+        Engine.Run(1f);
+        Enter("Finish");
+        Assert.Equal("0:01.10", PlayerProgress.GetCurrentPersonalBestString(0, 0));
+    }
+
+    [Fact]
+    public void AFailColliderOrFullDamageFailsTheRunAndPlayAgainWaitsForAPermit()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.ChallengeCompleted(0, 0, 55f);
+        PlayerProgress.SetRacePermits(1);
+        Load(0, 0);
+        Tap("play");
+        Enter("Fail Collider");
+        Assert.Equal(RewardHandler.rewardFlags.R_ANYCHALLENGEFAILED, RewardHandler.GetLastReward());
+        Assert.False(Car.PlayerIsInControl);
+        Engine.Run(2.1f);
+        Assert.True(Shown("options"));
+        Assert.True(Shown("play again"));
+        Assert.True(Control("in stunt ui", "play again").locked);
+        Tap("play again");
+        Assert.False(Car.PlayerIsInControl);
+
+        PlayerProgress.SetRacePermits(1);
+        Engine.Run(0.6f);
+        Assert.False(Control("in stunt ui", "play again").locked);
+        Tap("play again");
+        Assert.True(Car.PlayerIsInControl);
+        Assert.Equal(0, PlayerProgress.GetRacePermits());
+        Hit(5f);
+        Assert.Equal(0f, Car.comp.GetCarDamagePercentage());
+        Hit(15f);
+        Assert.Equal(40f, Car.comp.GetCarDamagePercentage());
+        Hit(20f);
+        Assert.Equal(100f, Car.comp.GetCarDamagePercentage());
+        Enter("Finish");
+        Engine.Run(1.5f);
+        Assert.Equal(1, PlayerProgress.m_laststuntfailcount);
+        Engine.Run(0.6f);
+        Assert.Equal(2, PlayerProgress.m_laststuntfailcount);
+        Assert.False(StuntDataManager.QuickCheckForGoldTrophy(0, 0));
+    }
+
+    [Fact]
+    public void EndOfStuntPopupTeachesThePermitLessonsInTurnWhenNoPermitsAreLeft()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        PlayerProgress.SetRacePermits(0);
+        Load(0, 0);
+        Tap("play");
+        Enter("Fail Collider");
+        Engine.Run(2.1f);
+        string[] lessons = { "permitslesson1Mess", "permitslesson3Mess", "permitslesson5Mess" };
+        for (int lesson = 0; lesson < 3; lesson++)
+        {
+            Tap("options");
+            Assert.Equal(Dravevia.TextHandler.GetString(lessons[lesson]), ((NuiText)Control("End Of Stunt Popup", "lesson")).text);
+            Assert.False(Shown("garage", "End Of Stunt Popup"));
+            Tap("ok", "End Of Stunt Popup");
+            if (lesson == 0)
+            {
+                Assert.Equal(Dravevia.TextHandler.GetString("permitslesson2Mess"), ((NuiText)Control("End Of Stunt Popup", "lesson")).text);
+                Tap("ok", "End Of Stunt Popup");
+            }
+            Assert.False(Shown("ok", "End Of Stunt Popup"));
+            Assert.Equal(lesson > 0, Shown("permits", "Permits Popup"));
+            Tap("back", "Permits Popup");
+        }
+        Tap("options");
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+        Tap("garage", "End Of Stunt Popup");
+        Assert.Equal(Scenes.menu, Engine.loadedLevelName);
+    }
+
+    [Fact]
+    public void ChallengeManagerRunsTheSelectedChallengeAndCountsOnlyTheFirstResult()
+    {
+        Load(1, 2);
+        Challenge expert = ChallengeManager.comp.currentChallenge;
+        Assert.Equal(Challenge.ChallengeDifficulty.Expert, expert.difficulty);
+        Assert.True(expert.m_CarStartPoint.gameObject.active);
+        Assert.True(expert.stuntMechanism.gameObject.active);
+        Assert.True(expert.m_Specific[0].active);
+        Assert.False(ChallengeManager.comp.m_NoviceChallenge.stuntMechanism.gameObject.active);
+        Assert.False(ChallengeManager.comp.m_NoviceChallenge.m_Specific[0].active);
+
+        Tap("play");
+        GameObject finish = GameObject.Find("Finish");
+        GameObject.Find("Fail Collider").SendMessage("OnTriggerEnter", Car.comp.GetComponent<Collider>());
+        finish.SendMessage("OnTriggerEnter", Car.comp.GetComponent<Collider>());
+        Engine.Frame();
+        Assert.Equal(RewardHandler.rewardFlags.R_ANYCHALLENGEFAILED, RewardHandler.GetLastReward());
+
+        Engine.Run(2.1f);
+        Tap("play again");
+        Enter("Finish");
+        Assert.Equal(RewardHandler.rewardFlags.R_NONE, RewardHandler.GetLastReward());
+        Engine.Run(6f);
+        Tap("specialbutton");
+        Assert.False(expert.gameObject.active);
+        Assert.False(expert.stuntMechanism.gameObject.active);
+        Assert.Equal(Scenes.menu, Engine.loadedLevelName);
+    }
+}
