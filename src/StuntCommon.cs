@@ -113,8 +113,6 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 	void OnChallengeManager( ChallengeManagerBroadcast.Content content )
 	{
 		Challenge challenge = ChallengeManager.comp.currentChallenge;
-		uint stunt = Game.comp.selectedStunt;
-		int goal = Game.comp.selectedGoal;
 		if( content == ChallengeManagerBroadcast.Content.ActivatedChallenge || content == ChallengeManagerBroadcast.Content.RestartedChallenge )
 		{
 			Car.comp.Restart( challenge.m_CarStartPoint );
@@ -125,11 +123,11 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 			float score = challenge.stuntMechanism.score;
 			if( Game.comp.IsPlayingGoal() )
 			{
-				RewardHandler.GoalCompleted( goal, score );
+				RewardHandler.GoalCompleted( Game.comp.selectedGoal, score );
 			}
 			else
 			{
-				RewardHandler.ChallengeCompleted( stunt, Game.comp.selectedChallenge, score );
+				RewardHandler.ChallengeCompleted( Game.comp.selectedStunt, Game.comp.selectedChallenge, score );
 			}
 			SocialSnapshotCamera.instance.TakeSnapshot( challenge.socialSnapshotLookFrom, challenge.socialSnapshotLookAt );
 			Queue( StuntBroadcast.Content.Completed );
@@ -139,11 +137,11 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 			Car.PlayerIsInControl = false;
 			if( Game.comp.IsPlayingGoal() )
 			{
-				RewardHandler.GoalFailed( goal );
+				RewardHandler.GoalFailed( Game.comp.selectedGoal );
 			}
 			else
 			{
-				RewardHandler.ChallengeFailed( stunt, Game.comp.selectedChallenge );
+				RewardHandler.ChallengeFailed( Game.comp.selectedStunt, Game.comp.selectedChallenge );
 			}
 			Queue( StuntBroadcast.Content.Failed );
 		}

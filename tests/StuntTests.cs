@@ -293,4 +293,216 @@ public class StuntTests : World, IBroadcastListener
         Assert.False(expert.stuntMechanism.gameObject.active);
         Assert.Equal(Scenes.menu, Engine.loadedLevelName);
     }
+
+    [Fact]
+    public void SpecialAbilitiesPushSwingAndBroadcastUntilPlayResetsThem()
+    {
+        Load(0, 0);
+        BroadcastManager.comp.AttachListener(this, "SpecialTypeBroadcast");
+        Rigidbody body = Car.comp.rigidbody;
+        CarAddOn addOn = Car.comp.GetAddOnAtLocation(CarLocators.Location.Top);
+        Assert.False(addOn.m_ParticleEmitters[0].emit);
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_Jet, 50);
+        Assert.True(addOn.m_ParticleEmitters[0].emit);
+        SpecialType.comp.ContinueUse();
+        SpecialType.comp.EndUse();
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_Ram, 100);
+        Engine.Run(2.1f);
+        Assert.False(addOn.m_ParticleEmitters[0].emit);
+        Assert.InRange(body.addedForce.z, 1099999f, 1110001f);
+        Assert.Equal(0f, body.addedForce.y);
+        Assert.True(SpecialType.comp.hasBeenUsed);
+
+        Tap("play");
+        Assert.False(SpecialType.comp.hasBeenUsed);
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_Ram, 100);
+        Assert.Equal(925000f, body.addedForce.y);
+        Assert.Equal(1, Car.comp.GetRamJustTriggered());
+        SpecialType.comp.EndUse();
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_Ram, 100);
+        SpecialType.comp.EndUse();
+        Engine.Run(1.1f);
+        Car.comp.transform.position = new Vector3(0f, 2f, 0f);
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_Ram, 100);
+        SpecialType.comp.EndUse();
+        Assert.Equal(925000f, body.addedForce.y);
+
+        Animation pendulum = addOn.bits[0].animations[0];
+        SpecialType.comp.BeginUse(0, CarPartData.specialType.S_TwoWheels, 100);
+        Assert.True(pendulum.IsPlaying("PendulumSwing"));
+        Engine.Run(0.3f);
+        Assert.True(Car.comp.GetIsDrivingOnTwoWheels());
+        Engine.Run(3.3f);
+        Assert.False(Car.comp.GetIsDrivingOnTwoWheels());
+        Assert.True(pendulum.IsPlaying("PendulumSwingBack"));
+        Assert.Equal(new string[] { "BeginUse S_Jet", "ContinueUse S_Jet", "EndUse S_Jet", "BeginUse S_Ram", "EndUse S_Ram",
+            "BeginUse S_Ram", "EndUse S_Ram", "BeginUse S_Ram", "EndUse S_Ram", "BeginUse S_TwoWheels" }, m_Heard);
+    }
+
+    [Fact]
+    public void AchievementsUnlockDuringPlayAfterARunAndInTheMenusAndAreReportedAgain()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.ChallengeCompleted(0, 0, 55f);
+        Load(0, 0);
+        Tap("play");
+        Car.comp.rigidbody.velocity = new Vector3(0f, 0f, 60f);
+        Engine.Run(0.9f);
+        Assert.False(Reported("OF.UnlockAchievement 1355192"));
+        Engine.Run(0.3f);
+        Assert.True(Reported("OF.UnlockAchievement 1355192"));
+        Assert.True(Reported("GameCenter.ReportAchievement 200Club_ID 100"));
+        Assert.True(Reported("GameCircleWrapper.updateAchievementProgress 200Club_ID 100"));
+        Hit(30f);
+        Assert.True(Reported("OF.UnlockAchievement 1384492"));
+        Assert.False(Reported("OF.UnlockAchievement 1353892"));
+        Engine.Run(2.1f);
+        Assert.True(Reported("GameCenter.ReportAchievement AnyTrophy_ID 100"));
+
+        // The player comes back on the sixth day in a row.
+        string[] player = PlayerPrefs.GetString("Player").Split(',');
+        player[7] = "6";
+        PlayerPrefs.SetString("Player", string.Join(",", player));
+        PlayerProgress.LoadPlayerProgress();
+        Engine.BuildScene(() =>
+        {
+            MainMenu menu = Add<MainMenu>("Menu");
+            menu.m_FirstPage = Add<NewMenuPage>("Page");
+        });
+        Engine.Frame();
+        Assert.True(Reported("GameCircleWrapper.updateAchievementProgress 247_ID 100"));
+
+        PluginCalls.lines.Clear();
+        Achievements.MakeSureAchievementsUptoDate();
+        Assert.Equal(new string[] { "OF.UnlockAchievement 1355192", "OF.UnlockAchievement 1384492", "OF.UnlockAchievement 1385302", "OF.UnlockAchievement 1353892" },
+            PluginCalls.lines.FindAll(line => line.StartsWith("OF.")));
+        Assert.Equal(12, PluginCalls.lines.Count);
+    }
+
+    [Fact]
+    public void CompletionSavesTheSnapshotOnceAndTheSocialButtonsPostItWithTheirText()
+    {
+        Facebook.instance.users["7"] = new System.Collections.Hashtable { { "name", "Sam" } };
+        Facebook.instance.loginId = "7";
+        TwitterAndroid.account = "sam";
+        Load(0, 0);
+        string png = Path.Combine(Application.temporaryCachePath, "SocialSnapshot.png");
+        Drive(70f);
+        Engine.Run(0.2f);
+        Assert.Equal(File.ReadAllBytes(png), SocialSnapshotCamera.instance.imageBytes);
+        Assert.False(SocialSnapshotCamera.instance.gameObject.active);
+        File.Delete(png);
+        Engine.Run(6f);
+        Tap("play again");
+        Engine.Run(55f);
+        Enter("Finish");
+        Engine.Run(6f);
+        Assert.False(File.Exists(png));
+        byte[] image = SocialSnapshotCamera.instance.imageBytes;
+        Assert.NotEmpty(image);
+
+        string text = SocialHelper.GetTextToPostOnFacebook();
+        Assert.Contains(Dravevia.TextHandler.GetString("socialbronzeMess"), text);
+        Tap("facebook");
+        Assert.Equal(text, ((NuiText)Control("Social Post Confirm Popup", "post")).text);
+        Tap("ok", "Social Post Confirm Popup");
+        Engine.Run(1f);
+        Assert.Equal(text, Facebook.instance.posts[0]["caption"]);
+        Assert.Same(image, Facebook.instance.posts[0]["picture"]);
+        Assert.False(Shown("facebook"));
+        Tap("twitter");
+        Tap("ok", "Social Post Confirm Popup");
+        Engine.Run(1f);
+        Assert.Equal("sam: " + SocialHelper.GetTextToPostOnTwitter() + " [" + image.Length + " bytes]", TwitterAndroid.posts[0]);
+        Assert.False(Shown("twitter"));
+    }
+
+    [Fact]
+    public void IntroCameraCirclesTheCarAtItsSweepOfDistancesAndHeights()
+    {
+        Load(0, 0);
+        Transform camera = GameObject.Find("Intro Camera").transform;
+        Car.comp.transform.position = new Vector3(1f, 2f, 3f);
+        Engine.Frame();
+        for (int frame = 0; frame < 600; frame++)
+        {
+            Engine.Frame();
+            Vector3 offset = camera.position - Car.comp.transform.position;
+            float flat = new Vector3(offset.x, 0f, offset.z).magnitude;
+            Assert.InRange(flat, 3.49f, 10.01f);
+            Assert.Equal(flat / 2f, offset.y, 3);
+            Assert.True((camera.forward + offset.normalized).magnitude < 0.001f);
+        }
+    }
+
+    [Fact]
+    public void MechanismMeasuresDistanceAndPointsAndARunPastItsTimeLimitFails()
+    {
+        Load(1, 0);
+        Tap("play");
+        Car.comp.rigidbody.velocity = new Vector3(0f, 0f, 20f);
+        Engine.Run(2f);
+        StuntMechanism mechanism = ChallengeManager.comp.currentChallenge.stuntMechanism;
+        Assert.Equal(40f, mechanism.score, 1);
+        Engine.Run(118f);
+        Assert.Equal(RewardHandler.rewardFlags.R_ANYCHALLENGEFAILED, RewardHandler.GetLastReward());
+        Assert.False(Car.PlayerIsInControl);
+
+        Load(2, 0);
+        Tap("play");
+        Car.comp.rigidbody.velocity = new Vector3(0f, 0f, 10f);
+        Engine.Run(2f);
+        Assert.Equal(72f, ChallengeManager.comp.currentChallenge.stuntMechanism.score, 1);
+    }
+
+    [Fact]
+    public void AFirstProMedalOpensTheNextStuntWhoseGroupTheStuntsPageShows()
+    {
+        StuntGroupsBar bar = null;
+        Load(0, 3, -1, () =>
+        {
+            bar = Add<StuntGroupsBar>("Stunts Page");
+        });
+        Drive(30f);
+        Engine.Run(6f);
+        Tap("back", "Won A Medal Popup");
+        Tap("next");
+        Tap("new stunt", "End Of Stunt Popup");
+        Engine.Frame();
+        Assert.True(StuntDataManager.IsStuntOpen(4));
+        Assert.Equal(1, bar.selectedStuntGroup);
+
+        List<int> selected = new List<int>();
+        bar.onSelectedGroupChanged += group => selected.Add(group);
+        Assert.False(Shown("group 3", "Stunts Page groups"));
+        bar.Enable();
+        Tap("group 3", "Stunts Page groups");
+        Tap("group 3", "Stunts Page groups");
+        Assert.Equal(new List<int> { 2 }, selected);
+        Assert.Equal(2, bar.selectedStuntGroup);
+        Assert.Equal(Dravevia.UIColours.YELLOW, ((NuiButton)Control("Stunts Page groups", "group 3")).upColour);
+        Assert.Equal(0, new GameObject("Next").AddComponent<StuntGroupsBar>().selectedStuntGroup);
+    }
+
+    [Fact]
+    public void AGoalRunShowsSuccessOnlyWhenTheGoalIsBeatenAndLeavingEndsTheGoal()
+    {
+        Load(0, 0, 1);
+        Drive(70f);
+        Assert.Equal(RewardHandler.rewardFlags.R_ANYCHALLENGEFAILED, RewardHandler.GetLastReward());
+        Engine.Run(2.1f);
+        Assert.True(Shown("options"));
+        Assert.False(Shown("next"));
+        Tap("play again");
+        Engine.Run(30f);
+        Enter("Finish");
+        Assert.Equal(RewardHandler.rewardFlags.R_BEATENSTANDARDGOAL, RewardHandler.GetLastReward());
+        Assert.Equal(2, Goals.GetFirstActiveGoalNumber());
+        Engine.Run(6f);
+        Assert.True(Shown("next"));
+        Assert.False(Shown("play again"));
+        Tap("next");
+        Assert.Equal(Scenes.menu, Engine.loadedLevelName);
+        Assert.False(Game.comp.IsPlayingGoal());
+    }
 }
