@@ -91,7 +91,8 @@ public class EndOfStuntPopupBox : PopupBox
 
 	void Refresh( int lesson )
 	{
-		m_Lesson.text = ( lesson == 0 ) ? string.Empty : Dravevia.TextHandler.GetString( "permitslesson" + lesson + "Mess" );
+		m_Lesson.text = Dravevia.TextHandler.GetString( "permitslesson" + lesson + "Mess" );
+		m_Lesson.hidden = ( lesson == 0 );
 		m_Buttons.hiddenRecursive = ( lesson != 0 );
 		if( lesson == 0 )
 		{
