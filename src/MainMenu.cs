@@ -48,6 +48,11 @@ public class MainMenu : MonoBehaviour, IBroadcastListener
         GoToPage(m_FirstPage);
     }
 
+    void Update()
+    {
+        Achievements.AchievementsUpdateEveryFrameFromFrontEnd();
+    }
+
     void OnDestroy()
     {
         m_BroadcastListenerHelper.Detach();
