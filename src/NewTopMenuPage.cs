@@ -252,7 +252,7 @@ public class NewTopMenuPage : NewMenuPage
                 bool typeFound = StuntCarPartDataManager.IsChassisTypeAllowed(scene, stage, out noSmall, out noMedium, out noLarge);
                 Dev.Assert(typeFound);
 
-                Game.comp.selectedCar = (uint)(noSmall ? 0 : (noMedium ? 1 : 2));
+                Game.comp.selectedCar = (uint)(!noSmall ? 0 : (!noMedium ? 1 : 2));
 
                 // With a bronze trophy already won the player goes to the garage to pick a car;
                 // otherwise straight to the stunt.
