@@ -46,6 +46,7 @@ public static class Scenes
         game.AddComponent<LocalNotifications>();
         game.AddComponent<RateThisApp>();
         game.AddComponent<MoreFromTheEVLEDEX>();
+        game.AddComponent<StigRewards>();
 
         NuiControlRenderer blend = Renderer(game, "Blend");
         NuiControlRenderer text = Renderer(game, "Text");

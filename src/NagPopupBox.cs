@@ -5,19 +5,13 @@ using UnityEngine;
 /// </summary>
 public class NagPopupBox : PopupBox
 {
-	public NuiControlRenderer m_FontRenderer;
+	public NuiControlRenderer m_TextRenderer;
 
 	protected override void Awake()
 	{
 		base.Awake();
-
-		NuiText title = NuiText.Create( "title", m_FontRenderer, new Vector2( 0.0f, 120.0f ), "ENJOYING THE GAME?", 0.8f, Dravevia.UIColours.YELLOW, Dravevia.UIDEPTH.M );
-		title.parent = m_Root;
-
-		NuiFlowingText text = NuiFlowingText.Create( "text", m_FontRenderer, new Vector2( 0.0f, 20.0f ), 700.0f, "THERE ARE MORE STUNTS, CARS AND SOUVENIRS TO WIN. KEEP PLAYING!", 0.5f, Color.white, Dravevia.UIDEPTH.M );
-		text.alignment = Nui.Alignment.Centre;
-		text.parent = m_Root;
-
+		Utils.AddText( m_Root, "title", m_TextRenderer, new Vector2( 0.0f, 100.0f ), "ENJOYING THE GAME?" );
+		Utils.AddText( m_Root, "message", m_TextRenderer, new Vector2( 0.0f, 0.0f ), "THERE IS MORE TO WIN. KEEP PLAYING!" );
 		m_Root.hiddenRecursive = true;
 	}
 }

@@ -15,32 +15,20 @@ public class StigRewardsPopup : PopupBox
 	public event EventHandler onOpen = delegate{};
 	public event ButtonHandler onButtonPressed = delegate{};
 
-	public NuiControlRenderer m_FontRenderer;
+	public NuiControlRenderer m_TextRenderer;
 
 	protected override void Awake()
 	{
 		base.Awake();
-
-		NuiText title = NuiText.Create( "title", m_FontRenderer, new Vector2( 0.0f, 150.0f ), "REWARDS", 0.8f, Dravevia.UIColours.YELLOW, Dravevia.UIDEPTH.M );
-		title.parent = m_Root;
-
-		NuiFlowingText text = NuiFlowingText.Create( "text", m_FontRenderer, new Vector2( 0.0f, 70.0f ), 700.0f, "WIN REAL REWARDS FOR YOUR STUNTS. FIND OUT HOW ON OUR REWARDS PAGE.", 0.5f, Color.white, Dravevia.UIDEPTH.M );
-		text.alignment = Nui.Alignment.Centre;
-		text.parent = m_Root;
+		Utils.AddText( m_Root, "title", m_TextRenderer, new Vector2( 0.0f, 200.0f ), "WIN REAL REWARDS FOR YOUR STUNTS" );
 
 		string[] labels = { "GO THERE NOW", "NOT NOW", "DON'T SHOW AGAIN" };
-		Color[] colours = { Color.white, Color.red, Color.black };
 		for( int i = 0; i < labels.Length; i++ )
 		{
 			int button = i;
-			NuiTextButton textButton = NuiTextButton.Create( labels[ i ], m_FontRenderer, new Vector2( 0.0f, -60.0f - 80.0f * i ), labels[ i ], 0.7f, colours, Dravevia.UIDEPTH.M );
-			textButton.parent = m_Root;
-			textButton.onTouchEnded += delegate( NuiTextButton a, CustomTouch b )
-			{
-				onButtonPressed( button );
-			};
+			NuiButton pressed = Utils.AddButton( m_Root, labels[ i ], m_BlendRenderer, new Vector2( 0.0f, 60.0f - 170.0f * i ), () => onButtonPressed( button ) );
+			Utils.AddText( pressed, "label", m_TextRenderer, new Vector2( 0.0f, 10.0f ), labels[ i ] );
 		}
-
 		m_Root.hiddenRecursive = true;
 	}
 

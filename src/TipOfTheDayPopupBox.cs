@@ -5,35 +5,29 @@ using UnityEngine;
 /// </summary>
 public class TipOfTheDayPopupBox : PopupBox
 {
-	public NuiControlRenderer m_FontRenderer;
+	public NuiControlRenderer m_TextRenderer;
 
 	static readonly string[] s_Tips =
 	{
-		"WIN A TROPHY ON THE PRO CHALLENGE OF EVERY STUNT IN A GROUP TO OPEN THE NEXT GROUP.",
-		"PLAYING A CHALLENGE YOU HAVE ALREADY WON TAKES A RACE PERMIT.",
-		"SPEND YOUR COINS AND DOLLARS ON NEW STUNTS IN THE STUNTS MENU.",
-		"TRY ACCELEROMETER STEERING IN THE SETTINGS, AND SET HOW SENSITIVE IT IS.",
+		"A PRO TROPHY ON EVERY STUNT OF A GROUP OPENS THE NEXT",
+		"PLAYING A CHALLENGE YOU HAVE WON TAKES A RACE PERMIT",
+		"SPEND COINS AND DOLLARS ON NEW STUNTS",
+		"TRY ACCELEROMETER STEERING IN THE SETTINGS",
 	};
 
-	NuiFlowingText m_Text;
+	NuiText m_Tip;
 
 	protected override void Awake()
 	{
 		base.Awake();
-
-		NuiText title = NuiText.Create( "title", m_FontRenderer, new Vector2( 0.0f, 120.0f ), "TIP OF THE DAY", 0.8f, Dravevia.UIColours.YELLOW, Dravevia.UIDEPTH.M );
-		title.parent = m_Root;
-
-		m_Text = NuiFlowingText.Create( "text", m_FontRenderer, new Vector2( 0.0f, 20.0f ), 700.0f, "", 0.5f, Color.white, Dravevia.UIDEPTH.M );
-		m_Text.alignment = Nui.Alignment.Centre;
-		m_Text.parent = m_Root;
-
+		Utils.AddText( m_Root, "title", m_TextRenderer, new Vector2( 0.0f, 100.0f ), "TIP OF THE DAY" );
+		m_Tip = Utils.AddText( m_Root, "tip", m_TextRenderer, new Vector2( 0.0f, 0.0f ), "" );
 		m_Root.hiddenRecursive = true;
 	}
 
 	public override bool Open()
 	{
-		m_Text.text = s_Tips[ PlayerProgress.GetTodaysDayNum() % s_Tips.Length ];
+		m_Tip.text = s_Tips[ PlayerProgress.GetTodaysDayNum() % s_Tips.Length ];
 		return base.Open();
 	}
 }
