@@ -246,6 +246,7 @@ public class MenuTests : World
         Menu();
         Assert.False(StigRewards.instance.CanShowPopupBox(Page<StigRewardsPopup>()));
     }
+
     static void AssertQuickPlayShows(string label, int stunt)
     {
         Assert.Equal(label, Text(Find(Page<NewTopMenuPage>().root, "stunt pic"), "text"));
@@ -473,6 +474,7 @@ public class MenuTests : World
         Tap(Top(() => { BeatGoals(1, 3); WinGold(3); }), "stunts button");
         NuiRoot page = Page<NewStuntsMenuPage>().root;
         Assert.Equal("TOK WHOPPA", Text(Panel(0), "title"));
+        Assert.Equal(StuntDataManager.GetStuntDescription(4).ToUpper(), Text(Panel(0), "description"));
         Assert.Equal("150", Text(Panel(0), "text"));
         Assert.Equal(0, ((NuiMultiPicture)Find(Panel(0), "icon")).textureIndex);
         Assert.True(Shown(Find(Panel(0), "icon")));
@@ -499,6 +501,13 @@ public class MenuTests : World
         Tap(Root("Stunts Menu Page groups"), "group 3");
         Assert.True(Shown(Find(page, "locked box")));
         Assert.Equal(Dravevia.TextHandler.GetString("stuntgroup3Mess").ToUpper(), Text(Find(page, "locked box"), "title"));
+        PlayerProgress.SetEverythingOpen(1);
+        Tap(Root("Stunts Menu Page groups"), "group 4");
+        Assert.Equal("FREE", Text(Panel(0), "text"));
+        Assert.False(Shown(Find(Panel(0), "icon")));
+        Tap(Root("Stunts Menu Page groups"), "group 3");
+        Assert.Equal("1", Text(Panel(0), "text"));
+        Assert.Equal(1, ((NuiMultiPicture)Find(Panel(0), "icon")).textureIndex);
         Tap(Root("Stunts Menu Page groups"), "group 1");
         Assert.False(Shown(Find(page, "locked box")));
         Assert.Equal("PLAY", Text(Panel(0), "text"));
