@@ -149,7 +149,7 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 
 	void UsePermit()
 	{
-		if( PlayerProgress.IsPermitNeeded( Game.comp.selectedStunt, Game.comp.selectedChallenge ) )
+		if( PlayerProgress.IsPermitNeeded( Game.comp.selectedStunt, Game.comp.selectedChallenge ) && PlayerProgress.GetRacePermits() > 0 )
 		{
 			PlayerProgress.SetRacePermits( PlayerProgress.GetRacePermits() - 1 );
 		}
