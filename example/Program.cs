@@ -1,6 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The host: plays the engine's part of loading the game's scenes and passing on a player's
+/// input. It reads typed commands until "quit" or the end of input:
+///   tap PATH       a finished touch on the visible control whose name path ends with PATH
+///   wait SECONDS   runs the game that long
+///   screen         prints the visible controls of every root
+///   enter NAME     the car enters the trigger of that name
+///   hit SPEED      the car hits something at that speed (metres a second)
+/// The player's progress lives in the folder given as the first argument.
+/// </summary>
 public static class Program
 {
+    const float SettleTime = 0.5f;
+
     public static void Main(string[] args)
     {
+        string folder = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".stuntgame");
+        Console.WriteLine("Player data in " + Path.GetFullPath(folder));
+        Engine.Reset(folder);
+        Scenes.Register();
+        Application.LoadLevel(Scenes.menu);
+        Engine.Run(SettleTime);
+
+        string line;
+        while (!Engine.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new char[] { ' ' }, 2);
+            string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
+            switch (words[0])
+            {
+                case "quit":
+                    return;
+                case "tap":
+                    Tap(argument);
+                    break;
+                case "wait":
+                    Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                    break;
+                case "screen":
+                    foreach (NuiRoot root in NuiRoot.roots)
+                    {
+                        Print(root, string.Empty);
+                    }
+                    break;
+                case "enter":
+                    Enter(argument);
+                    break;
+                case "hit":
+                    Hit(float.Parse(argument, CultureInfo.InvariantCulture));
+                    break;
+                case "":
+                    break;
+                default:
+                    Console.WriteLine("Commands: tap PATH, wait SECONDS, screen, enter NAME, hit SPEED, quit");
+                    break;
+            }
+        }
+    }
+
+    static string Label(NuiControl control)
+    {
+        NuiText text = control as NuiText;
+        return control.name ?? (text != null ? text.text : string.Empty);
+    }
+
+    static void Print(NuiControl control, string indent)
+    {
+        if (control.hidden)
+        {
+            return;
+        }
+        NuiText text = control as NuiText;
+        string line = indent + Label(control);
+        if (text != null && text.text != control.name)
+        {
+            line += " \"" + text.text + "\"";
+        }
+        if (control.locked)
+        {
+            line += " [locked]";
+        }
+        if (control.disabled)
+        {
+            line += " [disabled]";
+        }
+        Console.WriteLine(line);
+        foreach (NuiControl child in control.children)
+        {
+            Print(child, indent + "  ");
+        }
+    }
+
+    static void Visible(NuiControl control, string path, List<KeyValuePair<string, NuiControl>> found)
+    {
+        if (control.hidden)
+        {
+            return;
+        }
+        path = path + "/" + Label(control);
+        found.Add(new KeyValuePair<string, NuiControl>(path, control));
+        foreach (NuiControl child in control.children)
+        {
+            Visible(child, path, found);
+        }
+    }
+
+    static void Tap(string path)
+    {
+        List<KeyValuePair<string, NuiControl>> found = new List<KeyValuePair<string, NuiControl>>();
+        foreach (NuiRoot root in NuiRoot.roots)
+        {
+            Visible(root, string.Empty, found);
+        }
+        // The most recently made root is on top, so its controls are matched first.
+        for (int i = found.Count - 1; i >= 0; i--)
+        {
+            if (found[i].Key.EndsWith("/" + path.Trim('/')))
+            {
+                Console.WriteLine("tap " + found[i].Key);
+                found[i].Value.TouchEnded(new CustomTouch(found[i].Value.position));
+                Engine.Run(SettleTime);
+                return;
+            }
+        }
+        Console.WriteLine("No visible control at " + path);
+    }
+
+    static void Enter(string name)
+    {
+        GameObject trigger = GameObject.Find(name);
+        if (trigger == null || Car.comp == null)
+        {
+            Console.WriteLine("No car and trigger " + name);
+            return;
+        }
+        trigger.SendMessage("OnTriggerEnter", Car.comp.GetComponent<Collider>());
+        Engine.Run(SettleTime);
+    }
+
+    static void Hit(float speed)
+    {
+        if (Car.comp == null)
+        {
+            Console.WriteLine("No car");
+            return;
+        }
+        Car.comp.SendMessage("OnCollisionEnter", new Collision(new Vector3(0f, 0f, speed)));
+        Engine.Run(SettleTime);
     }
 }
