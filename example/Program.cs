@@ -23,6 +23,10 @@ public static class Program
         string folder = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".stuntgame");
         Console.WriteLine("Player data in " + Path.GetFullPath(folder));
         Engine.Reset(folder);
+        // The player's own accounts, for the social posts.
+        Prime31.Facebook.instance.users["1"] = new System.Collections.Hashtable { { "name", "Player" }, { "gender", "female" }, { "locale", "en_GB" } };
+        Prime31.Facebook.instance.loginId = "1";
+        Prime31.TwitterAndroid.account = "player";
         Scenes.Register();
         Application.LoadLevel(Scenes.menu);
         Engine.Run(SettleTime);
@@ -66,7 +70,7 @@ public static class Program
     static string Label(NuiControl control)
     {
         NuiText text = control as NuiText;
-        return control.name ?? (text != null ? text.text : string.Empty);
+        return (control.name ?? (text != null ? text.text : string.Empty)).Replace("\n", " ");
     }
 
     static void Print(NuiControl control, string indent)
@@ -77,9 +81,9 @@ public static class Program
         }
         NuiText text = control as NuiText;
         string line = indent + Label(control);
-        if (text != null && text.text != control.name)
+        if (text != null && control.name != null && text.text != control.name)
         {
-            line += " \"" + text.text + "\"";
+            line += " \"" + text.text.Replace("\n", " ") + "\"";
         }
         if (control.locked)
         {
@@ -117,18 +121,24 @@ public static class Program
         {
             Visible(root, string.Empty, found);
         }
-        // The most recently made root is on top, so its controls are matched first.
-        for (int i = found.Count - 1; i >= 0; i--)
+        // A control that takes touches wins over one that is disabled or locked; among them the
+        // most recently made root is on top.
+        KeyValuePair<string, NuiControl> tapped = default(KeyValuePair<string, NuiControl>);
+        foreach (KeyValuePair<string, NuiControl> entry in found)
         {
-            if (found[i].Key.EndsWith("/" + path.Trim('/')))
+            if (entry.Key.EndsWith("/" + path.Trim('/')) && (tapped.Value == null || !entry.Value.disabled && !entry.Value.locked))
             {
-                Console.WriteLine("tap " + found[i].Key);
-                found[i].Value.TouchEnded(new CustomTouch(found[i].Value.position));
-                Engine.Run(SettleTime);
-                return;
+                tapped = entry;
             }
         }
-        Console.WriteLine("No visible control at " + path);
+        if (tapped.Value == null)
+        {
+            Console.WriteLine("No visible control at " + path);
+            return;
+        }
+        Console.WriteLine("tap " + tapped.Key);
+        tapped.Value.TouchEnded(new CustomTouch(tapped.Value.position));
+        Engine.Run(SettleTime);
     }
 
     static void Enter(string name)
