@@ -36,43 +36,6 @@ public class MenuTests : World
         return (T)UnityEngine.Object.FindSceneObjectsOfType(typeof(T))[0];
     }
 
-    static NuiRoot Root(string name)
-    {
-        return Array.Find(NuiRoot.roots, r => r.name == name);
-    }
-
-    static IEnumerable<NuiControl> All(NuiControl control)
-    {
-        yield return control;
-        foreach (NuiControl child in control.children)
-        {
-            foreach (NuiControl c in All(child))
-            {
-                yield return c;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The first control below under the name, or text, given.
-    /// </summary>
-    static T Find<T>(NuiControl root, string name) where T : NuiControl
-    {
-        foreach (NuiControl c in All(root))
-        {
-            if (c is T && (c.name == name || (c is NuiText && ((NuiText)c).text == name)))
-            {
-                return (T)c;
-            }
-        }
-        return null;
-    }
-
-    static NuiControl Find(NuiControl root, string name)
-    {
-        return Find<NuiControl>(root, name);
-    }
-
     static string Text(NuiControl root, string name)
     {
         return Find<NuiText>(root, name).text;

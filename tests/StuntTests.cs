@@ -41,26 +41,9 @@ public class StuntTests : World, IBroadcastListener
         typeof(StuntUI).GetField("havedelayedshowingplaybutton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, !first);
     }
 
-    static NuiControl Find(NuiControl control, string name)
-    {
-        if (control.name == name)
-        {
-            return control;
-        }
-        foreach (NuiControl child in control.children)
-        {
-            NuiControl found = Find(child, name);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     static NuiControl Control(string root, string name)
     {
-        return Find(Array.Find(NuiRoot.roots, r => r.name == root), name);
+        return Find(Root(root), name);
     }
 
     static bool Shown(string name, string root = "in stunt ui")

@@ -41,23 +41,6 @@ public class UITests : World
 
     static readonly CustomTouch s_Touch = new CustomTouch(Vector2.zero);
 
-    static NuiControl Find(NuiControl control, string name)
-    {
-        if (control.name == name)
-        {
-            return control;
-        }
-        foreach (NuiControl child in control.children)
-        {
-            NuiControl found = Find(child, name);
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
-    }
-
     static void Tap(NuiControl root, string name)
     {
         Find(root, name).TouchEnded(s_Touch);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -40,5 +41,42 @@ public abstract class World : IDisposable
             Engine.Frame();
         }
         Assert.True(condition());
+    }
+
+    protected static NuiRoot Root(string name)
+    {
+        return Array.Find(NuiRoot.roots, r => r.name == name);
+    }
+
+    protected static IEnumerable<NuiControl> All(NuiControl control)
+    {
+        yield return control;
+        foreach (NuiControl child in control.children)
+        {
+            foreach (NuiControl c in All(child))
+            {
+                yield return c;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The first control at or below the one given with that name, or text.
+    /// </summary>
+    protected static T Find<T>(NuiControl root, string name) where T : NuiControl
+    {
+        foreach (NuiControl c in All(root))
+        {
+            if (c is T && (c.name == name || (c is NuiText && ((NuiText)c).text == name)))
+            {
+                return (T)c;
+            }
+        }
+        return null;
+    }
+
+    protected static NuiControl Find(NuiControl root, string name)
+    {
+        return Find<NuiControl>(root, name);
     }
 }

@@ -400,7 +400,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-                    if (serialized && !field.IsNotSerialized && !field.IsInitOnly && !typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    if (serialized && !field.IsDefined(typeof(NonSerializedAttribute), false) && !field.IsInitOnly && !typeof(Delegate).IsAssignableFrom(field.FieldType))
                     {
                         field.SetValue(to, CopyValue(field.GetValue(from), map));
                     }
@@ -440,7 +440,7 @@ namespace UnityEngine
                 }
                 return listCopy;
             }
-            if (type.IsSerializable)
+            if (type.IsDefined(typeof(SerializableAttribute), false))
             {
                 object copy = Activator.CreateInstance(type, true);
                 CopySerializedFields(value, copy, map);
