@@ -31,7 +31,8 @@ namespace UnityEngine
 
         string m_Url;
         string m_CacheFile;
-        volatile bool m_IsDone;
+        int m_StartFrame;
+        volatile bool m_Finished;
         float m_Progress;
         string m_Error;
         byte[] m_Bytes;
@@ -45,6 +46,7 @@ namespace UnityEngine
         {
             m_Url = url;
             m_CacheFile = cacheFile;
+            m_StartFrame = Time.frameCount;
             Task.Run(Fetch);
         }
 
@@ -60,17 +62,20 @@ namespace UnityEngine
         }
 
         public string url { get { return m_Url; } }
-        public bool isDone { get { return m_IsDone; } }
-        public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-        public string error { get { return m_IsDone ? m_Error : null; } }
-        public byte[] bytes { get { return m_IsDone && m_Error == null ? m_Bytes : new byte[0]; } }
+        /// <summary>
+        /// As in Unity, a request is never done in the frame that made it.
+        /// </summary>
+        public bool isDone { get { return m_Finished && Time.frameCount > m_StartFrame; } }
+        public float progress { get { return isDone ? 1f : m_Progress; } }
+        public string error { get { return isDone ? m_Error : null; } }
+        public byte[] bytes { get { return isDone && m_Error == null ? m_Bytes : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public AssetBundle assetBundle
         {
             get
             {
-                if (m_AssetBundle == null && m_IsDone && m_Error == null)
+                if (m_AssetBundle == null && isDone && m_Error == null)
                 {
                     m_AssetBundle = new AssetBundle(m_Bytes);
                 }
@@ -125,7 +130,7 @@ namespace UnityEngine
             {
                 m_Error = e.Message;
             }
-            m_IsDone = true;
+            m_Finished = true;
         }
 
         async Task<byte[]> Read(Stream stream, long length)
