@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Builds the menu scene in code, as the game's scene holds it: MainMenu and Settings, the pages
 /// with the components beside them, the popups, and the control renderers they draw with. The
-/// goals and store pages are not among the game's files, so those links stay empty.
+/// store page is not among the game's files, so its link stays empty.
 /// </summary>
 public static class MenuScene
 {
@@ -32,6 +32,7 @@ public static class MenuScene
         CollectionMenuPage collection = Page<CollectionMenuPage>(menu, "Collection Menu Page");
         FriendChallengesMenuPage friends = Page<FriendChallengesMenuPage>(menu, "Friend Challenges Menu Page");
         StageSelectMenuPage stageSelect = Page<StageSelectMenuPage>(menu, "Stage Select Menu Page");
+        GoalsMenuPage goals = Page<GoalsMenuPage>(menu, "Goals Menu Page");
 
         mainMenu.m_FirstPage = top;
         mainMenu.m_StageSelectPage = stageSelect;
@@ -92,9 +93,17 @@ public static class MenuScene
         more.m_SolidRenderer = s_Solid;
         more.m_GothicFontRenderer = s_Gothic;
         more.m_StencilFontRenderer = s_Stencil;
+        more.m_GoalsMenuPage = goals;
         more.m_CollectionMenuPage = collection;
         more.m_FriendChallengesMenuPage = friends;
         AddInfoBar(more);
+
+        stageSelect.m_BlendRenderer = s_Blend;
+        stageSelect.m_StencilFontRenderer = s_Stencil;
+        stageSelect.m_CarClassPopupBox = Scenes.Popup<CarClassPopupBox>(menu, "Car Class", s_Blend);
+        stageSelect.m_CarClassPopupBox.m_TextRenderer = s_Stencil;
+        goals.m_BlendRenderer = s_Blend;
+        goals.m_StencilFontRenderer = s_Stencil;
 
         steering.m_GothicFontRenderer = s_Gothic;
         steering.m_Renderer = s_Blend;

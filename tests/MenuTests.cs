@@ -233,12 +233,56 @@ public class MenuTests : World
         Engine.Run(0.1f);
         Tap(Page<NewTopMenuPage>().root, "play button");
         Assert.True(Shown(Page<StageSelectMenuPage>().root));
-        Assert.True(Page<StageSelectMenuPage>().autoOpenCarClassPopupBox);
+        Assert.True(Shown(Root("Car Class Popup")) && !Page<StageSelectMenuPage>().autoOpenCarClassPopupBox);
         Assert.Equal(3u, Game.comp.selectedChallenge);
         WinGold(3);
+        Tap(Root("Car Class Popup"), "back");
         Back();
         AssertQuickPlayShows(Goals.GetGoalTitleString(8), 4);
         Tap(Page<NewTopMenuPage>().root, "play button");
+        Assert.Equal("Stunt_TokWhoppa", Engine.loadedLevelName);
+        Assert.Equal(new uint[] { 4, 0, 0 }, new uint[] { Game.comp.selectedStunt, Game.comp.selectedChallenge, Game.comp.selectedCar });
+        Assert.Equal(8, Game.comp.selectedGoal);
+    }
+
+    [Fact]
+    public void StageSelectPlaysTheChosenStageInTheChosenClass()
+    {
+        Tap(Top(() => PlayerProgress.SetEverythingOpen(1)), "stunts button");
+        Tap(Find(Panel(1), "button"));
+        NuiRoot stages = Page<StageSelectMenuPage>().root;
+        Assert.Equal("Tip Top", Text(stages, "heading"));
+        Tap(stages, "stage 4");
+        Tap(Root("Car Class Popup"), "sports");
+        Assert.Equal("Stunt_TipTop", Engine.loadedLevelName);
+        Assert.Equal(new uint[] { 1, 3, 1 }, new uint[] { Game.comp.selectedStunt, Game.comp.selectedChallenge, Game.comp.selectedCar });
+    }
+
+    [Fact]
+    public void StageSelectLocksAWonStageWithoutPermitsAndAForbiddenClass()
+    {
+        Tap(Top(() => { BeatGoals(1, 3); WinGold(0); PlayerProgress.SetRacePermits(0); }), "stunts button");
+        Tap(Find(Panel(1), "button"));
+        NuiRoot stages = Page<StageSelectMenuPage>().root;
+        Assert.Equal(3, ((NuiMultiPicture)Find(Find(stages, "stage 1"), "trophy")).textureIndex);
+        Tap(stages, "stage 1");
+        Assert.False(PopupBox.isActivePopupBox);
+        Tap(stages, "stage 4");
+        Tap(Root("Car Class Popup"), "compact");
+        Assert.Equal(Scenes.menu, Engine.loadedLevelName);
+        Tap(Root("Car Class Popup"), "back");
+        Back();
+        Assert.True(Shown(Page<NewStuntsMenuPage>().root));
+    }
+
+    [Fact]
+    public void DailyChallengesStartTheChosenGoal()
+    {
+        Tap(Top(() => { BeatGoals(1, 3); WinGold(3); }), "challenges button");
+        Tap(Page<MoreMenuPage>().root, "challenges button");
+        NuiRoot goals = Page<GoalsMenuPage>().root;
+        Assert.Equal(Goals.GetGoalTitleString(8), Text(Find(goals, "goal 2"), "title"));
+        Tap(goals, "goal 2");
         Assert.Equal("Stunt_TokWhoppa", Engine.loadedLevelName);
         Assert.Equal(new uint[] { 4, 0, 0 }, new uint[] { Game.comp.selectedStunt, Game.comp.selectedChallenge, Game.comp.selectedCar });
         Assert.Equal(8, Game.comp.selectedGoal);
