@@ -72,7 +72,8 @@ public static class StuntRewards
     }
 
     /// <summary>
-    /// A newly opened stunt, else the next stage after a trophy won below pro, else the garage.
+    /// A newly opened stunt, else the next stage after a trophy won below pro unless the upgrade
+    /// lesson is due, else the garage.
     /// </summary>
     public static SpecialButtonType WhatToDoWithSpecialButtonOnResultsScreen()
     {
@@ -80,7 +81,7 @@ public static class StuntRewards
         {
             return SpecialButtonType.NEWSTUNTBUTTON;
         }
-        if (!waslastplayafail && m_Challenge < 3 && (haveyoujustBeatenBronze || haveyoujustBeatenSilver || haveyoujustBeatenGold))
+        if (!waslastplayafail && m_Challenge < 3 && !PlayerProgress.IsItAppropriateToShowUpgradeLesson() && (haveyoujustBeatenBronze || haveyoujustBeatenSilver || haveyoujustBeatenGold))
         {
             return SpecialButtonType.NEXTSTAGEBUTTON;
         }

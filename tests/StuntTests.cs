@@ -179,6 +179,21 @@ public class StuntTests : World, IBroadcastListener
     }
 
     [Fact]
+    public void AFirstTrophyWhileTheUpgradeLessonIsDueStillLeadsOn()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+        Load(0, 0);
+        Drive(55f);
+        Engine.Run(6f);
+        Assert.True(Shown("next"));
+        Tap("next");
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+    }
+
+    [Fact]
     public void AFailColliderOrFullDamageFailsTheRunAndPlayAgainWaitsForAPermit()
     {
         Engine.BuildScene(Scenes.BuildLasting);
