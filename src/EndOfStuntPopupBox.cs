@@ -4,7 +4,8 @@ using UnityEngine;
 /// The menu after a stunt: play again, select stage, garage, main menu, new stunt (shown when a
 /// stunt has just been opened) and OK. Opened with no race permits left, it teaches the first,
 /// third or fifth permits lesson when that one is due; a refresh while the second is due teaches
-/// that one. A lesson hides the other buttons until OK.
+/// that one. A lesson hides the other buttons until OK. With no race permits left, play again and
+/// select stage are locked when the stage they start needs a permit.
 /// </summary>
 public class EndOfStuntPopupBox : PopupBox
 {
@@ -22,6 +23,7 @@ public class EndOfStuntPopupBox : PopupBox
 	bool m_SelectStageButtonHidden;
 	NuiControl m_BackButton;
 	NuiContainer m_Buttons;
+	NuiButton m_PlayAgainButton;
 	NuiButton m_SelectStageButton;
 	NuiButton m_NewStuntButton;
 	NuiText m_Lesson;
@@ -35,7 +37,7 @@ public class EndOfStuntPopupBox : PopupBox
 		m_BackButton = System.Array.Find( m_Root.children, control => control.name == "back" );
 		m_Buttons = NuiContainer.Create( "buttons", Vector2.zero );
 		m_Buttons.parent = m_Root;
-		Utils.AddButton( m_Buttons, "play again", m_BlendRenderer, new Vector2( -300.0f, 100.0f ), () => onPlayAgain() );
+		m_PlayAgainButton = Utils.AddButton( m_Buttons, "play again", m_BlendRenderer, new Vector2( -300.0f, 100.0f ), () => onPlayAgain() );
 		m_SelectStageButton = Utils.AddButton( m_Buttons, "select stage", m_BlendRenderer, new Vector2( 0.0f, 100.0f ), () => onSelectStage() );
 		Utils.AddButton( m_Buttons, "garage", m_BlendRenderer, new Vector2( 300.0f, 100.0f ), () => onGarage() );
 		Utils.AddButton( m_Buttons, "main menu", m_BlendRenderer, new Vector2( -300.0f, -100.0f ), () => onMainMenu() );
@@ -98,6 +100,10 @@ public class EndOfStuntPopupBox : PopupBox
 		{
 			m_SelectStageButton.hiddenRecursive = m_SelectStageButtonHidden;
 			m_NewStuntButton.hiddenRecursive = ( StuntRewards.GetDirectToNewlyOpenedStunt() == 0 );
+			uint stunt = Game.comp.selectedStunt, challenge = Game.comp.selectedChallenge;
+			bool noPermits = ( PlayerProgress.GetRacePermits() == 0 );
+			m_PlayAgainButton.locked = noPermits && PlayerProgress.IsPermitNeeded( stunt, challenge );
+			m_SelectStageButton.locked = noPermits && PlayerProgress.IsPermitNeeded( stunt, System.Math.Min( challenge + 1, ChallengeManager.numChallenges - 1 ) );
 		}
 		m_BackButton.hidden = m_BackButtonHidden || ( lesson != 0 );
 	}

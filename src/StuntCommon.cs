@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The stunt scene's hub. Once the scene has started it queues StuntBroadcast Start, then Intro.
 /// It answers StuntUI's requests: Play and PlayAgain (which restarts first) hand the car to the
-/// player, using a race permit where one is needed; NextChallenge loads the scene again on the
-/// next challenge; Garage, MainMenu and NewStunt leave for the menu scene. It turns
+/// player, using a race permit where one is needed, and show the permits popup instead when none
+/// is left; NextChallenge loads the scene again on the next challenge; Garage, MainMenu and
+/// NewStunt leave for the menu scene. It turns
 /// ChallengeManager's result into rewards, the social snapshot and StuntBroadcast Completed or
 /// Failed.
 /// </summary>
@@ -85,13 +86,17 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 		switch( content )
 		{
 		case StuntUIBroadcast.Content.Play:
-			UsePermit();
-			Queue( StuntBroadcast.Content.Play );
+			if( UsePermit() )
+			{
+				Queue( StuntBroadcast.Content.Play );
+			}
 			break;
 		case StuntUIBroadcast.Content.PlayAgain:
-			UsePermit();
-			Queue( StuntBroadcast.Content.Restart );
-			Queue( StuntBroadcast.Content.Play );
+			if( UsePermit() )
+			{
+				Queue( StuntBroadcast.Content.Restart );
+				Queue( StuntBroadcast.Content.Play );
+			}
 			break;
 		case StuntUIBroadcast.Content.NextChallenge:
 			if( Game.comp.selectedChallenge < ChallengeManager.numChallenges - 1 )
@@ -147,12 +152,18 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 		}
 	}
 
-	void UsePermit()
+	bool UsePermit()
 	{
-		if( PlayerProgress.IsPermitNeeded( Game.comp.selectedStunt, Game.comp.selectedChallenge ) && PlayerProgress.GetRacePermits() > 0 )
+		if( PlayerProgress.IsPermitNeeded( Game.comp.selectedStunt, Game.comp.selectedChallenge ) )
 		{
+			if( PlayerProgress.GetRacePermits() == 0 )
+			{
+				Store.comp.OpenPermitsPopup( false );
+				return false;
+			}
 			PlayerProgress.SetRacePermits( PlayerProgress.GetRacePermits() - 1 );
 		}
+		return true;
 	}
 
 	void Queue( StuntBroadcast.Content content )

@@ -194,6 +194,31 @@ public class StuntTests : World, IBroadcastListener
     }
 
     [Fact]
+    public void WithNoPermitsNeitherTheEndOfStuntPopupNorPlayStartsAWonStage()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+        RewardHandler.ChallengeCompleted(0, 1, 50f);
+        PlayerProgress.SetRacePermits(0);
+        PlayerProgress.SetPermitLessonStatus(PlayerProgress.permitLessonStatusEnum.premitsAnnoucment3DoneNeedingAnnouncment4);
+        Load(0, 0);
+        Drive(55f);
+        Engine.Run(6f);
+        Tap("next");
+        Tap("play again", "End Of Stunt Popup");
+        Tap("select stage", "End Of Stunt Popup");
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+        Assert.False(Car.PlayerIsInControl);
+
+        Load(0, 1);
+        Tap("play");
+        Assert.False(Car.PlayerIsInControl);
+        Assert.Equal("0", ((NuiText)Control("Permits Popup", "permits")).text);
+    }
+
+    [Fact]
     public void AFailColliderOrFullDamageFailsTheRunAndPlayAgainWaitsForAPermit()
     {
         Engine.BuildScene(Scenes.BuildLasting);
