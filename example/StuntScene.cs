@@ -61,7 +61,7 @@ public static class StuntScene
 
         GameObject introCamera = new GameObject("Intro Camera");
         introCamera.AddComponent<Camera>();
-        introCamera.AddComponent<IntroCamera>();
+        common.m_IntroCamera = introCamera.AddComponent<IntroCamera>();
         GameObject snapshotCamera = new GameObject("Social Snapshot Camera");
         snapshotCamera.AddComponent<Camera>().targetTexture = new RenderTexture(512, 256, 24);
         snapshotCamera.AddComponent<SocialSnapshotCamera>().m_AppStore = Scenes.Child(snapshotCamera, "App Store Badge").AddComponent<MeshRenderer>();

@@ -8,7 +8,8 @@ using UnityEngine;
 /// is left; NextChallenge loads the scene again on the next challenge; Garage, MainMenu and
 /// NewStunt leave for the menu scene. It turns
 /// ChallengeManager's result into rewards, the social snapshot and StuntBroadcast Completed or
-/// Failed.
+/// Failed. The intro camera is switched off when the run starts and on again for the intro or a
+/// restart.
 /// </summary>
 public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 {
@@ -18,6 +19,7 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 	public ComingSoonPopupBox m_ComingSoonPopupBox;
 	public WonAMedalPopupBox m_WonAMedalPopupBox;
 	public SocialPostConfirmPopupBox m_SocialPostConfirmPopupBox;
+	public IntroCamera m_IntroCamera;
 	public string m_MainMenuLevel = "MainMenu";
 
 	static StuntCommon m_Component;
@@ -69,6 +71,11 @@ public class StuntCommon : CustomMonoBehaviour, IBroadcastListener
 			if( content == StuntBroadcast.Content.Play )
 			{
 				Car.PlayerIsInControl = true;
+				m_IntroCamera.enabled = false;
+			}
+			else if( content == StuntBroadcast.Content.Intro || content == StuntBroadcast.Content.Restart )
+			{
+				m_IntroCamera.enabled = true;
 			}
 			else if( content == StuntBroadcast.Content.ExitToGarage || content == StuntBroadcast.Content.ExitToMainMenu )
 			{

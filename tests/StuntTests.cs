@@ -441,7 +441,7 @@ public class StuntTests : World, IBroadcastListener
     }
 
     [Fact]
-    public void IntroCameraCirclesTheCarAtItsSweepOfDistancesAndHeights()
+    public void IntroCameraCirclesTheCarAtItsSweepOfDistancesAndHeightsUntilPlay()
     {
         Load(0, 0);
         Transform camera = GameObject.Find("Intro Camera").transform;
@@ -456,6 +456,11 @@ public class StuntTests : World, IBroadcastListener
             Assert.Equal(flat / 2f, offset.y, 3);
             Assert.True((camera.forward + offset.normalized).magnitude < 0.001f);
         }
+        Tap("play");
+        Vector3 at = camera.position;
+        Engine.Run(1f);
+        Assert.Equal(at, camera.position);
+        Assert.False(camera.GetComponent<IntroCamera>().enabled);
     }
 
     [Fact]
