@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The stunts page's tab bar, one tab for each stunt group; touching a tab selects its group and
 /// raises onSelectedGroupChanged. It opens on the group that SetGroupToShow last asked for, once.
+/// It takes no touches while a popup is open.
 /// </summary>
-public class StuntGroupsBar : MonoBehaviour
+public class StuntGroupsBar : CustomMonoBehaviour, IBroadcastListener
 {
 	public delegate void SelectedGroupChangedHandler( int selectedGroup );
 
@@ -26,8 +27,9 @@ public class StuntGroupsBar : MonoBehaviour
 		s_GroupToShow = group;
 	}
 
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		m_SelectedStuntGroup = s_GroupToShow;
 		s_GroupToShow = 0;
 
@@ -40,6 +42,31 @@ public class StuntGroupsBar : MonoBehaviour
 			Utils.AddText( m_Tabs[group], "label", m_TextRenderer, new Vector2( 0.0f, 10.0f ), Dravevia.TextHandler.GetString( "stuntgroup" + ( group + 1 ) + "Mess" ).ToUpper() );
 		}
 		Disable();
+	}
+
+	void Start()
+	{
+		broadcasts = new string[] { "PopupBoxBroadcast" };
+		listenToBroadcasts = true;
+	}
+
+	void OnDestroy()
+	{
+		listenToBroadcasts = false;
+	}
+
+	public bool Listen( IBroadcast broadcast )
+	{
+		PopupBoxBroadcast.Content content = (PopupBoxBroadcast.Content)broadcast.content;
+		if( content.action == PopupBoxBroadcast.Action.Opened )
+		{
+			m_Root.disabledRecursive = true;
+		}
+		else if( content.action == PopupBoxBroadcast.Action.Closed )
+		{
+			m_Root.disabledRecursive = false;
+		}
+		return false;
 	}
 
 	public void Enable()

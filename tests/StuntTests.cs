@@ -504,6 +504,10 @@ public class StuntTests : World, IBroadcastListener
         bar.onSelectedGroupChanged += group => selected.Add(group);
         Assert.False(Shown("group 3", "Stunts Page groups"));
         bar.Enable();
+        Store.comp.OpenPermitsPopup(false);
+        Engine.Frame();
+        Tap("group 1", "Stunts Page groups");
+        Tap("back", "Permits Popup");
         Tap("group 3", "Stunts Page groups");
         Tap("group 3", "Stunts Page groups");
         Assert.Equal(new List<int> { 2 }, selected);
