@@ -179,6 +179,46 @@ public class StuntTests : World, IBroadcastListener
     }
 
     [Fact]
+    public void AFirstTrophyWhileTheUpgradeLessonIsDueStillLeadsOn()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+        Load(0, 0);
+        Drive(55f);
+        Engine.Run(6f);
+        Assert.True(Shown("next"));
+        Tap("next");
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+    }
+
+    [Fact]
+    public void WithNoPermitsNeitherTheEndOfStuntPopupNorPlayStartsAWonStage()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+        RewardHandler.ChallengeCompleted(0, 1, 50f);
+        PlayerProgress.SetRacePermits(0);
+        PlayerProgress.SetPermitLessonStatus(PlayerProgress.permitLessonStatusEnum.premitsAnnoucment3DoneNeedingAnnouncment4);
+        Load(0, 0);
+        Drive(55f);
+        Engine.Run(6f);
+        Tap("next");
+        Tap("play again", "End Of Stunt Popup");
+        Tap("select stage", "End Of Stunt Popup");
+        Assert.True(Shown("garage", "End Of Stunt Popup"));
+        Assert.False(Car.PlayerIsInControl);
+
+        Load(0, 1);
+        Tap("play");
+        Assert.False(Car.PlayerIsInControl);
+        Assert.Equal("0", ((NuiText)Control("Permits Popup", "permits")).text);
+    }
+
+    [Fact]
     public void AFailColliderOrFullDamageFailsTheRunAndPlayAgainWaitsForAPermit()
     {
         Engine.BuildScene(Scenes.BuildLasting);
@@ -401,7 +441,7 @@ public class StuntTests : World, IBroadcastListener
     }
 
     [Fact]
-    public void IntroCameraCirclesTheCarAtItsSweepOfDistancesAndHeights()
+    public void IntroCameraCirclesTheCarAtItsSweepOfDistancesAndHeightsUntilPlay()
     {
         Load(0, 0);
         Transform camera = GameObject.Find("Intro Camera").transform;
@@ -416,6 +456,11 @@ public class StuntTests : World, IBroadcastListener
             Assert.Equal(flat / 2f, offset.y, 3);
             Assert.True((camera.forward + offset.normalized).magnitude < 0.001f);
         }
+        Tap("play");
+        Vector3 at = camera.position;
+        Engine.Run(1f);
+        Assert.Equal(at, camera.position);
+        Assert.False(camera.GetComponent<IntroCamera>().enabled);
     }
 
     [Fact]
@@ -459,6 +504,10 @@ public class StuntTests : World, IBroadcastListener
         bar.onSelectedGroupChanged += group => selected.Add(group);
         Assert.False(Shown("group 3", "Stunts Page groups"));
         bar.Enable();
+        Store.comp.OpenPermitsPopup(false);
+        Engine.Frame();
+        Tap("group 1", "Stunts Page groups");
+        Tap("back", "Permits Popup");
         Tap("group 3", "Stunts Page groups");
         Tap("group 3", "Stunts Page groups");
         Assert.Equal(new List<int> { 2 }, selected);
