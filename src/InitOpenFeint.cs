@@ -9,12 +9,21 @@ public class InitOpenFeint : MonoBehaviour
 	{
 		if(AndroidUtils.isAmazonBuild)
 		{
+			GameCircleWrapper.serviceReadyEvent += GameCircleServiceReady;
 			GameCircleWrapper.init(false);
 		}
 		else
 		{
 			OpenFeint.InitAndroid();
 		}
+	}
+	
+	/// <summary>
+	/// The main menu shows its GameCircle shortcut once the service is ready.
+	/// </summary>
+	void GameCircleServiceReady()
+	{
+		AndroidUtils.isGameCircleReady = true;
 	}
 	
 	void Start ()

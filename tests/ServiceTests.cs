@@ -63,12 +63,14 @@ public class ServiceTests : World
                 AndroidUtils.isAmazonBuild = isAmazon;
                 Object.Destroy(Add<InitOpenFeint>("Achievements").gameObject);
             }
+            Assert.True(AndroidUtils.isGameCircleReady);
         }
         finally
         {
             AndroidUtils.isAmazonBuild = amazon;
+            AndroidUtils.isGameCircleReady = false;
         }
-        Assert.Equal(new string[] { "GameCircleWrapper.init False", "OpenFeint.InitAndroid", "OpenFeint.Destroy" }, PluginCalls.lines);
+        Assert.Equal(new string[] { "GameCircleWrapper.init False", "GameCircleWrapper.serviceReadyEvent", "OpenFeint.InitAndroid", "OpenFeint.Destroy" }, PluginCalls.lines);
     }
 
     [Fact]
