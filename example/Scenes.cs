@@ -19,7 +19,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The game object and its services, kept through level loads; made by the first scene.
+    /// The game object and its services, kept through level loads; made by the first scene, which
+    /// also holds the splash movie that the game plays as it starts.
     /// </summary>
     public static void BuildLasting()
     {
@@ -59,6 +60,10 @@ public static class Scenes
         Store store = game.GetComponent<Store>();
         store.m_PermitsPopupBox = Popup<PermitsPopupBox>(game, "Permits", blend);
         store.m_PermitsPopupBox.m_TextRenderer = text;
+
+        SplashMovie splash = new GameObject("Splash Movie").AddComponent<SplashMovie>();
+        splash.m_MovieList.Add(new SplashMovie.Movie { m_Platform = RuntimePlatform.Android, m_ScreenWidth = 800, m_ScreenHeight = 480, m_Name = "Splash_800x480.mp4" });
+        splash.m_MovieList.Add(new SplashMovie.Movie { m_Platform = RuntimePlatform.Android, m_ScreenWidth = 1280, m_ScreenHeight = 800, m_Name = "Splash_1280x800.mp4" });
     }
 
     public static GameObject Child(GameObject parent, string name)

@@ -68,6 +68,17 @@ public class Game : MonoBehaviour
         PlayerProgress.LoadPlayerProgress();
     }
 
+    /// <summary>
+    /// The game's start plays the splash movie, when its scene has one.
+    /// </summary>
+    void Start()
+    {
+        if (SplashMovie.instance != null)
+        {
+            SplashMovie.instance.Play();
+        }
+    }
+
     public bool IsPlayingGoal()
     {
         return selectedGoal != -1;

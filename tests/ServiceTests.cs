@@ -96,6 +96,14 @@ public class ServiceTests : World
     }
 
     [Fact]
+    public void TheGameStartsByPlayingTheSplashMovieOfItsFirstScene()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        Engine.Run(1f);
+        Assert.Equal(new string[] { "Splash_1280x800.mp4 CancelOnInput None" }, Handheld.movies);
+    }
+
+    [Fact]
     public void CoreLocationIsTheLatestAndTakesItsCallbacks()
     {
         Add<CoreLocation>("First");
