@@ -1,15 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds the stunt scene in code, as the game's scenes hold it: the car, the four challenges
-/// with their start points, finish triggers, fail colliders and snapshot points, the in-stunt UI
-/// with its popups, the scoreboard and the cameras.
+/// Builds the stunt scene in code, as the game's scenes hold it: the wheel template, the car, the
+/// four challenges with their start points, finish triggers, fail colliders and snapshot points,
+/// the in-stunt UI with its popups, the scoreboard and the cameras.
 /// </summary>
 public static class StuntScene
 {
     public static void Build()
     {
         Scenes.BuildLasting();
+
+        // The template registers before the car's setup clones it.
+        GameObject parts = new GameObject("Cloneable Parts");
+        parts.AddComponent<CloneablePartManager>();
+        CloneableWheel wheel = Scenes.Child(parts, "Wheel").AddComponent<CloneableWheel>();
+        wheel.m_Id = "Wheel";
 
         GameObject car = new GameObject("Car");
         car.AddComponent<Rigidbody>();
@@ -28,7 +34,7 @@ public static class StuntScene
         CarAddOn carAddOn = addOn.AddComponent<CarAddOn>();
         carAddOn.m_Bits = new CarAddOnBit[] { pendulum };
         carAddOn.m_ParticleEmitters = new ParticleEmitter[] { Scenes.Child(addOn, "Jet").AddComponent<ParticleEmitter>() };
-        car.AddComponent<Car>();
+        car.AddComponent<Car>().m_WheelPartId = wheel.m_Id;
         car.AddComponent<SpecialType>();
 
         GameObject stunt = new GameObject("Stunt");

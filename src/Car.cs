@@ -19,6 +19,10 @@ public class Car : MonoBehaviour
 	/// Higher than this above its start point, the car is off the ground.
 	/// </summary>
 	public float m_FlyingHeight = 0.5f;
+	/// <summary>
+	/// The id of the wheel template in the CloneablePartManager that the car's wheels are cloned from.
+	/// </summary>
+	public string m_WheelPartId;
 
 	static Car m_Component;
 	static GameObject m_GameObject;
@@ -47,6 +51,17 @@ public class Car : MonoBehaviour
 		PlayerIsInControl = false;
 		m_CarSpeed = GetComponent<CarSpeed>();
 		m_CarLocators = GetComponent<CarLocators>();
+	}
+
+	/// <summary>
+	/// Gives the car its wheel colliders and its wheel models, cloned from the template; needs
+	/// CarWheels and the template registered first.
+	/// </summary>
+	void Start()
+	{
+		CarWheels carWheels = GetComponent<CarWheels>();
+		carWheels.AddWheelColliders();
+		carWheels.CreateWheelModels( CloneablePartManager.comp.GetPart( m_WheelPartId ).gameObject );
 	}
 
 	void Update()

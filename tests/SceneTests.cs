@@ -76,6 +76,16 @@ public class SceneTests : World
     }
 
     [Fact]
+    public void TheStuntSceneCarGetsItsWheelsAsItStarts()
+    {
+        Engine.BuildScene(StuntScene.Build);
+        Engine.Frame();
+        CarWheels wheels = Car.comp.GetComponent<CarWheels>();
+        Assert.NotNull(wheels.colliderBL);
+        Assert.Same(wheels.colliderBL, wheels.m_BackLeft.gameObject.GetComponentInChildren<CarWheel>().wheelCollider);
+    }
+
+    [Fact]
     public void GameObjectUtilsActivateDeactivateAndCount()
     {
         GameObject parent = new GameObject("Parent");
