@@ -63,12 +63,14 @@ public class ServiceTests : World
                 AndroidUtils.isAmazonBuild = isAmazon;
                 Object.Destroy(Add<InitOpenFeint>("Achievements").gameObject);
             }
+            Assert.True(AndroidUtils.isGameCircleReady);
         }
         finally
         {
             AndroidUtils.isAmazonBuild = amazon;
+            AndroidUtils.isGameCircleReady = false;
         }
-        Assert.Equal(new string[] { "GameCircleWrapper.init False", "OpenFeint.InitAndroid", "OpenFeint.Destroy" }, PluginCalls.lines);
+        Assert.Equal(new string[] { "GameCircleWrapper.init False", "GameCircleWrapper.serviceReadyEvent", "OpenFeint.InitAndroid", "OpenFeint.Destroy" }, PluginCalls.lines);
     }
 
     [Fact]
@@ -91,6 +93,14 @@ public class ServiceTests : World
         SplashMovie.instance.Play();
         Assert.Equal(new string[] { "second.mp4 CancelOnInput None" }, Handheld.movies);
         Assert.False(splash.enabled);
+    }
+
+    [Fact]
+    public void TheGameStartsByPlayingTheSplashMovieOfItsFirstScene()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        Engine.Run(1f);
+        Assert.Equal(new string[] { "Splash_1280x800.mp4 CancelOnInput None" }, Handheld.movies);
     }
 
     [Fact]
