@@ -60,11 +60,17 @@ public class MainMenu : MonoBehaviour, IBroadcastListener
 
     /// <summary>
     /// OpenStunt loads the selected stunt's scene. The garage is not among the game's scenes, so
-    /// OpenGarage loads the stunt's scene too, with Game's selected car.
+    /// OpenGarage loads the stunt's scene too, with Game's selected car. A stage that needs a race
+    /// permit while the player has none stays in the menu and shows the permits popup.
     /// </summary>
     public bool Listen(IBroadcast broadcast)
     {
         Dev.Log("MainMenu: {0} stunt {1} car {2}", broadcast.content, Game.comp.selectedStunt, Game.comp.selectedCar);
+        if (PlayerProgress.IsPermitNeeded(Game.comp.selectedStunt, Game.comp.selectedChallenge) && PlayerProgress.GetRacePermits() == 0)
+        {
+            Store.comp.OpenPermitsPopup(false);
+            return false;
+        }
         Application.LoadLevel(StuntDataManager.GetScene((int)Game.comp.selectedStunt));
         return false;
     }

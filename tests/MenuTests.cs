@@ -282,6 +282,12 @@ public class MenuTests : World
         Tap(Page<MoreMenuPage>().root, "challenges button");
         NuiRoot goals = Page<GoalsMenuPage>().root;
         Assert.Equal(Goals.GetGoalTitleString(8), Text(Find(goals, "goal 2"), "title"));
+        RewardHandler.ChallengeCompleted(4, 0, 55f);
+        PlayerProgress.SetRacePermits(0);
+        Tap(goals, "goal 2");
+        Assert.True(Shown(Root("Permits Popup")) && Engine.loadedLevelName == Scenes.menu);
+        Tap(Root("Permits Popup"), "back");
+        PlayerProgress.SetRacePermits(1);
         Tap(goals, "goal 2");
         Assert.Equal("Stunt_TokWhoppa", Engine.loadedLevelName);
         Assert.Equal(new uint[] { 4, 0, 0 }, new uint[] { Game.comp.selectedStunt, Game.comp.selectedChallenge, Game.comp.selectedCar });
