@@ -70,6 +70,17 @@ public class StuntTests : World, IBroadcastListener
     }
 
     /// <summary>
+    /// Goals 1 to 3 beaten, from the objects that last through the scenes.
+    /// </summary>
+    static void BeatTheBeginnerGoals()
+    {
+        Engine.BuildScene(Scenes.BuildLasting);
+        RewardHandler.GoalCompleted(1, 50f);
+        RewardHandler.GoalCompleted(2, 50f);
+        RewardHandler.GoalCompleted(3, 2000f);
+    }
+
+    /// <summary>
     /// PLAY, then the finish after that many seconds.
     /// </summary>
     static void Drive(float seconds)
@@ -150,10 +161,7 @@ public class StuntTests : World, IBroadcastListener
     [Fact]
     public void ContinueOpensTheEndOfStuntPopupPastTheBeginnerGoalsAndPlayAgainUsesAPermit()
     {
-        Engine.BuildScene(Scenes.BuildLasting);
-        RewardHandler.GoalCompleted(1, 50f);
-        RewardHandler.GoalCompleted(2, 50f);
-        RewardHandler.GoalCompleted(3, 2000f);
+        BeatTheBeginnerGoals();
         RewardHandler.ChallengeCompleted(0, 0, 55f);
         Load(0, 0);
         Drive(70f);
@@ -181,10 +189,7 @@ public class StuntTests : World, IBroadcastListener
     [Fact]
     public void AFirstTrophyWhileTheUpgradeLessonIsDueStillLeadsOn()
     {
-        Engine.BuildScene(Scenes.BuildLasting);
-        RewardHandler.GoalCompleted(1, 50f);
-        RewardHandler.GoalCompleted(2, 50f);
-        RewardHandler.GoalCompleted(3, 2000f);
+        BeatTheBeginnerGoals();
         Load(0, 0);
         Drive(55f);
         Engine.Run(6f);
@@ -196,10 +201,7 @@ public class StuntTests : World, IBroadcastListener
     [Fact]
     public void WithNoPermitsNeitherTheEndOfStuntPopupNorPlayStartsAWonStage()
     {
-        Engine.BuildScene(Scenes.BuildLasting);
-        RewardHandler.GoalCompleted(1, 50f);
-        RewardHandler.GoalCompleted(2, 50f);
-        RewardHandler.GoalCompleted(3, 2000f);
+        BeatTheBeginnerGoals();
         RewardHandler.ChallengeCompleted(0, 1, 50f);
         PlayerProgress.SetRacePermits(0);
         PlayerProgress.SetPermitLessonStatus(PlayerProgress.permitLessonStatusEnum.premitsAnnoucment3DoneNeedingAnnouncment4);
