@@ -47,7 +47,7 @@ public class GoalsMenuPage : NewMenuPage
 
     void StartGoal(int goal)
     {
-        Game.comp.selectedStunt = StuntDataManager.FindStuntNumberFromScenarioName(Goals.GetGoalScenarioName(goal));
+        Game.comp.selectedStunt = (uint)Goals.GetStunt(goal);
         Game.comp.selectedChallenge = (uint)Goals.GetChallengeNumber(goal);
         Game.comp.selectedCar = (uint)Goals.GetCarClass(goal);
         Game.comp.selectedGoal = goal;
