@@ -49,12 +49,12 @@ public class AdMob : MonoBehaviour {
     }
 
 	/// <summary>
-	/// Waits for the config to be ready. Init is not called here, so m_Enabled stays false unless
-	/// something else sets it.
+	/// Waits for the config to be ready, then calls Init, which reads whether ads are enabled.
 	/// </summary>
 	IEnumerator Start()
     {
         yield return StartCoroutine(ConfigHandler.WaitUntilReady());
+        Init();
     }
 
     /// <summary>
@@ -68,8 +68,8 @@ public class AdMob : MonoBehaviour {
         if (m_Enabled)
         {
             string pid = ConfigHandler.GetString("AdMobPublisherId");
-            // Test mode is hard-wired on.
-            bool testing = true;
+            // Test mode is on in debug builds only.
+            bool testing = UnityEngine.Debug.isDebugBuild;
             AdMobBinding.init(pid, testing);
             AdMobManager.adViewDidReceiveAdEvent += OnReceivedAd;
             AdMobManager.adViewFailedToReceiveAdEvent += OnDidNotReceiveAd;
