@@ -100,6 +100,7 @@ public class CarWheels : MonoBehaviour
 		{
 			Wheel wheel = m_AllWheels[i];
 			WheelCollider wc = wheel.m_ColliderGameObject.AddComponent<WheelCollider>();
+			wc.radius = wheel.m_ColliderRadius;
 			wheel.m_ColliderComp = wc;
 
 			// Model wheels may not exist yet; CreateWheelModels links them later from

@@ -18,7 +18,8 @@ public class ObjectListAsset : ScriptableObject {
     private void OnEnable() {
         if (m_Objects != null) {
             // linq
-            m_Dictionary = m_Objects.Where(o => o != null).ToDictionary(o => o.name.ToLower());
+            // Names that match but for case share one key, which the first of them keeps.
+            m_Dictionary = m_Objects.Where(o => o != null).GroupBy(o => o.name.ToLower()).ToDictionary(g => g.Key, g => g.First());
         }
         else {
             m_Dictionary = null;

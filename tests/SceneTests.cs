@@ -68,6 +68,9 @@ public class SceneTests : World
         Assert.Equal(new Vector3(1f, 0f, 2f), frontRight.transform.position);
         Assert.Equal(new Vector3(1.5f, 1.2f, 1.2f), backLeft.transform.localScale);
         Assert.Null(frontRight.GetComponent<CloneablePart>());
+        wheels.RemoveWheelColliders();
+        wheels.AddWheelColliders();
+        Assert.Equal(0.6f, wheels.colliderBL.radius, 4);
 
         wheels.DestroyWheelModels();
         Engine.Frame();
@@ -146,7 +149,7 @@ public class SceneTests : World
         Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => images.GetImage("ID_none"));
 
         ObjectListAsset list = ScriptableObject.CreateInstance<ObjectListAsset>();
-        list.m_Objects = new Object[] { ice, null };
+        list.m_Objects = new Object[] { ice, null, new PhysicMaterial("ICE") };
         list = (ObjectListAsset)Object.Instantiate(list);
         Assert.Same(ice, list.GetObject<PhysicMaterial>("ICE"));
         Assert.Null(list.GetObject<Material>("ice"));
