@@ -45,7 +45,9 @@ public class CoreLocation : MonoBehaviour
 	void LocationServicesDidUpdate( CoreLocationData locationData )
 	{
 		Dev.Log( "CoreLocation.LocationServicesDidUpdate" );
-		// m_Location is never assigned in this class, so this logs null.
+		m_Location = new Location();
+		m_Location.latitude = locationData.latitude;
+		m_Location.longitude = locationData.longitude;
 		Dev.Log( m_Location );
 	}
 
