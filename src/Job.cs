@@ -82,15 +82,14 @@ public class Job {
 	}
 
     public void kill(float delay) {
-        int ms = (int)(delay * 1000);
+        // The wait runs on JobManager's coroutine host, so kill, its events and the JobManager
+        // calls stay on Unity's main thread.
+        JobManager.instance.StartCoroutine( killAfter(delay) );
+    }
 
-        // The timer fires on a thread-pool thread, so kill, its events and the JobManager calls
-        // run off Unity's main thread.
-        new Timer(delegate(object obj) {
-            lock (this) {
-                kill();
-            }
-        }, null, ms, Timeout.Infinite);
+    IEnumerator killAfter(float delay) {
+        yield return new UnityEngine.WaitForSeconds(delay);
+        kill();
     }
 
     IEnumerator doWork() {
