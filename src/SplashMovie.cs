@@ -35,8 +35,8 @@ public class SplashMovie : MonoBehaviour
 	}
 
     /// <summary>
-    /// Scans for a movie matching platform and screen size, but the match is then replaced with the
-    /// second list entry, so the list needs at least two items.
+    /// Scans for a movie matching platform and screen size; without a match the second list entry,
+    /// where there is one, is played.
     /// </summary>
     public void Play()
     {
@@ -54,7 +54,10 @@ public class SplashMovie : MonoBehaviour
         }
 		// forced to correct size movie!
 		// Falls down heavily otherwise!
-		movie = m_MovieList[1];
+		if (movie == null && m_MovieList.Count > 1)
+		{
+			movie = m_MovieList[1];
+		}
 		
         // Play correct movie
         if (movie != null)
