@@ -102,10 +102,10 @@ public class BroadcastManager : MonoBehaviour {
     protected virtual void Update() {
 
         float elapsedRealProcessingTime = 0.0f;
+        float startTime = Time.realtimeSinceStartup;
 
-        // When m_LimitQueueProcessing is on, the budget is spent by adding Time.deltaTime once per
-        // message, not by measuring real time. With a deltaTime of 0.02 and a budget of 0.05, the
-        // loop stops after the fourth message. Messages left over stay queued for the next frame.
+        // When m_LimitQueueProcessing is on, the loop stops once the real time spent processing
+        // this frame is over the budget. Messages left over stay queued for the next frame.
         while (m_Queue.Count > 0) {
             if (m_LimitQueueProcessing) {
                 if (elapsedRealProcessingTime > m_QueueProcessTime) {
@@ -119,7 +119,7 @@ public class BroadcastManager : MonoBehaviour {
             }
 
             if (m_LimitQueueProcessing) {
-                elapsedRealProcessingTime += Time.deltaTime;
+                elapsedRealProcessingTime = Time.realtimeSinceStartup - startTime;
             }
 
         }
@@ -192,8 +192,8 @@ public class BroadcastManager : MonoBehaviour {
         ArrayList listeners = m_ListenerTable[messageName] as ArrayList;
 
         // Send the broadcast to all listeners until done (or someone decides to consume the broadcast)
-        //  If listeners are removed within this loop, this code will crash.
-        foreach (IBroadcastListener listener in listeners) {
+        //  The loop runs over a copy, so listeners may attach or detach while they listen.
+        foreach (IBroadcastListener listener in listeners.ToArray()) {
             bool consumed = listener.Listen(broadcast);
 
             // The first listener to return true stops delivery. The method returns true whether or

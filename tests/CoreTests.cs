@@ -18,10 +18,17 @@ public class CoreTests : World
         public List<string> m_Heard;
         public string m_Name;
         public bool m_Consume;
+        public BroadcastManager m_DetachFrom;
+        public int m_SleepMs;
 
         public bool Listen(IBroadcast broadcast)
         {
             m_Heard.Add(m_Name + ":" + broadcast.name);
+            System.Threading.Thread.Sleep(m_SleepMs);
+            if (m_DetachFrom != null)
+            {
+                m_DetachFrom.DetachListener(this, broadcast.name);
+            }
             return m_Consume;
         }
     }
@@ -49,6 +56,13 @@ public class CoreTests : World
         manager.QueueBroadcast(new Heard());
         Engine.Frame();
         Assert.Equal(new string[] { "second:CoreTests+Heard" }, heard);
+
+        second.m_Consume = false;
+        second.m_DetachFrom = manager;
+        heard.Clear();
+        manager.QueueBroadcast(new Heard());
+        Engine.Frame();
+        Assert.Equal(new string[] { "second:CoreTests+Heard", "first:CoreTests+Heard" }, heard);
     }
 
     [Fact]
@@ -60,16 +74,16 @@ public class CoreTests : World
         manager.m_QueueProcessTime = 0.05f;
         Engine.Frame();
         List<string> heard = new List<string>();
-        manager.AttachListener(new Listener { m_Heard = heard, m_Name = "l" }, "CoreTests+Heard");
+        manager.AttachListener(new Listener { m_Heard = heard, m_Name = "l", m_SleepMs = 60 }, "CoreTests+Heard");
         for (int i = 0; i < 5; i++)
         {
             manager.QueueBroadcast(new Heard());
         }
         Engine.Frame();
-        // Each message spends one frame time (1/30 s) of the 0.05 s budget.
-        Assert.Equal(2, heard.Count);
+        // Each message takes 60 ms of real time, over the 0.05 s budget.
+        Assert.Single(heard);
         Engine.Frame();
-        Assert.Equal(4, heard.Count);
+        Assert.Equal(2, heard.Count);
     }
 
     class ListeningBehaviour : CustomMonoBehaviour, IBroadcastListener
@@ -188,6 +202,14 @@ public class CoreTests : World
             Engine.Run(0.5f);
             Assert.Equal(steps, killedDone.Count);
             Assert.Single(completed);
+
+            Job delayed = Job.create(Steps(new List<int>(), 100));
+            delayed.start();
+            delayed.kill(0.2f);
+            Engine.Run(0.1f);
+            Assert.True(delayed.isRunning);
+            Engine.Run(0.2f);
+            Assert.False(delayed.isRunning);
         }
         finally
         {
