@@ -6,6 +6,7 @@ public class FacebookWrapper : MonoBehaviour
 {
 	string m_TextToPost = null;
 	byte[] m_ImageToPost = null;
+	bool m_Initialised = false;
 	public string textToPost
 	{
 		set
@@ -48,6 +49,7 @@ public class FacebookWrapper : MonoBehaviour
 		FacebookAndroid.init(appId);
 		FacebookManager.loginSucceededEvent += LoginSucceeded;
 		FacebookManager.loginFailedEvent += LoginFailed;
+		m_Initialised = true;
 	}
 	void LoginSucceeded()
 	{
@@ -358,11 +360,23 @@ public class FacebookWrapper : MonoBehaviour
 		{
 		}
 	}
+	/// <summary>
+	/// StopAllCoroutines also stops a Start still waiting for the config, so that Start is begun
+	/// again.
+	/// </summary>
+	void StopRequests()
+	{
+		StopAllCoroutines();
+		if(!m_Initialised)
+		{
+			StartCoroutine(Start());
+		}
+	}
 	public void Post()
 	{
 		Dev.Log("Facebook.Post '" + m_TextToPost + "'");
 		// Interrupt anything else we are doing.
-		StopAllCoroutines();
+		StopRequests();
 
 		// Nothing is posted, and no callback fires, when the text is null or empty.
 		if(!string.IsNullOrEmpty(m_TextToPost))
@@ -375,7 +389,7 @@ public class FacebookWrapper : MonoBehaviour
 	{
 		Dev.Log("Facebook.GetMe");
 		// Interrupt anything else we are doing.
-		StopAllCoroutines();
+		StopRequests();
 
 		StartCoroutine(GetMeCoroutine());
 	}
@@ -383,7 +397,7 @@ public class FacebookWrapper : MonoBehaviour
 	{
 		Dev.Log("Facebook.GetUser {0}", id);
 		// Interrupt anything else we are doing.
-		StopAllCoroutines();
+		StopRequests();
 
 		StartCoroutine(GetUserCoroutine(id));
 	}
@@ -391,7 +405,7 @@ public class FacebookWrapper : MonoBehaviour
 	{
 		Dev.Log("Facebook.GetFriends");
 		// Interrupt anything else we are doing.
-		StopAllCoroutines();
+		StopRequests();
 
 		StartCoroutine(GetFriendsCoroutine());
 	}
