@@ -112,6 +112,7 @@ public class InStuntUI : MonoBehaviour
 	
 	public bool specialButtonHidden
 	{
+		get { return m_SpecialButtonHidden; }
 		set 
 		{
 			if (m_SpecialButtonHidden != value) 
@@ -435,10 +436,11 @@ public class InStuntUI : MonoBehaviour
 		}
 				
 		m_SpecialButtonLabel.text = s;
+		m_SpecialButtonLabel.scale = new Vector2(0.6f, 0.6f);
 		
 		float labelWidth = NuiText.TextWidth(m_SpecialButtonLabel.text, m_StencilTextRenderer.fontSheet, m_SpecialButtonLabel.scale.x, m_SpecialButtonLabel.spacing);
-		// Same 420-unit fit as the challenge label. The check uses the current scale, so a label
-		// already shrunk is not shrunk again.
+		// Same 420-unit fit as the challenge label, measured from the label's full 0.6 scale, so a
+		// shorter text after a longer one is not left shrunk.
 		if(labelWidth > 420.0f)
 		{
 			float scale = 420.0f / labelWidth;

@@ -418,11 +418,12 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
     SuccessShallWeOnlyShowContinue ();
     StuntCommon.comp.inStuntUI.Show();
     //do not allow retry if no permits
+    bool specialButtonHidden = StuntCommon.comp.inStuntUI.specialButtonHidden;
     while ( (PlayerProgress.IsPermitNeeded(Game.comp.selectedStunt, Game.comp.selectedChallenge)) && (PlayerProgress.GetRacePermits() == 0) ) {
       StuntCommon.comp.inStuntUI.playAgainButtonLocked = true;
       StuntCommon.comp.inStuntUI.specialButtonHidden = true;
       yield return new WaitForSeconds(0.5f);
-      StuntCommon.comp.inStuntUI.specialButtonHidden = (Game.comp.IsPlayingGoal() == XualwaysTrue);
+      StuntCommon.comp.inStuntUI.specialButtonHidden = specialButtonHidden;
     }
     StuntCommon.comp.inStuntUI.playAgainButtonLocked = false;
 
