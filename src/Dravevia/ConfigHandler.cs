@@ -15,7 +15,7 @@ namespace Dravevia {
         /// </summary>
         public static void Init(TextAsset file) {
             
-            m_Dictionary = new Dictionary<string, string[]>();
+            Dictionary<string, string[]> dictionary = new Dictionary<string, string[]>();
             
             if(file == null) {
                 // default name
@@ -49,12 +49,15 @@ namespace Dravevia {
                     }
                     
                     // A repeated key throws here, and lines after it are never read.
-                    m_Dictionary.Add(key, values);
+                    dictionary.Add(key, values);
                 }
                 else if(numTokens == 1) {
                     Dev.LogWarning("ConfigHandler: Line with only 1 token: " + line);
                 }
             }
+            
+            // Set only once every line is read, so isReady never reports a partial table.
+            m_Dictionary = dictionary;
         }
         
         /// <summary>
