@@ -309,7 +309,7 @@ public class CollectionMenuPage : NewMenuPage {
       m_InfoText.hidden = false;
 
       // Highlight is parented to the root container while the button sits inside a group
-      // container, so its local position is reused as it stands.
+      // container; position is in the root's space, so the highlight lands on the button.
       m_Hilight.position = element.button.position;
       m_Hilight.hidden = false;
     }

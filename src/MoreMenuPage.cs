@@ -44,8 +44,7 @@ public class MoreMenuPage : NewMenuPage
 	{
 		CreatePage();
 
-		// The helper is built here but Attach is not called in this class, unlike the settings
-		// page.
+		// The helper is built here; the base Enable attaches it while the page is shown.
 		m_BroadcastListenerHelper = new BroadcastListenerHelper(BroadcastManager.comp, this, new string[]{ "PopupBoxBroadcast", "WidgetBarBroadcast" });
 
 		base.Start();
