@@ -83,15 +83,18 @@ public class ServiceTests : World
     }
 
     [Fact]
-    public void SplashMoviePlaysTheSecondMovieThenDisablesItself()
+    public void SplashMoviePlaysTheMovieThatFitsOrElseTheSecondThenDisablesItself()
     {
         SplashMovie splash = Add<SplashMovie>("Splash");
-        foreach (string name in new string[] { "fits.mp4", "second.mp4", "third.mp4" })
+        foreach (string name in new string[] { "first.mp4", "second.mp4", "fits.mp4" })
         {
-            splash.m_MovieList.Add(new SplashMovie.Movie { m_Platform = RuntimePlatform.Android, m_ScreenWidth = Screen.width, m_ScreenHeight = Screen.height, m_Name = name });
+            splash.m_MovieList.Add(new SplashMovie.Movie { m_Platform = RuntimePlatform.Android, m_ScreenWidth = 800, m_ScreenHeight = 480, m_Name = name });
         }
         SplashMovie.instance.Play();
-        Assert.Equal(new string[] { "second.mp4 CancelOnInput None" }, Handheld.movies);
+        splash.m_MovieList[2].m_ScreenWidth = Screen.width;
+        splash.m_MovieList[2].m_ScreenHeight = Screen.height;
+        SplashMovie.instance.Play();
+        Assert.Equal(new string[] { "second.mp4 CancelOnInput None", "fits.mp4 CancelOnInput None" }, Handheld.movies);
         Assert.False(splash.enabled);
     }
 
@@ -109,9 +112,10 @@ public class ServiceTests : World
         Add<CoreLocation>("First");
         CoreLocation latest = Add<CoreLocation>("Latest");
         Assert.Same(latest, CoreLocation.instance);
-        latest.SendMessage("LocationServicesDidUpdate", new CoreLocationData());
+        latest.SendMessage("LocationServicesDidUpdate", new CoreLocationData { latitude = 51.5f, longitude = -0.1f });
         latest.SendMessage("DidFailWithError", "denied");
-        Assert.Null(latest.location);
+        Assert.Equal(-0.1f, latest.location.longitude);
+        Assert.Equal(51.5f, latest.location.latitude);
     }
 
     [Fact]
