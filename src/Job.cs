@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Threading;
 
 /// <summary>
 /// Runs an IEnumerator on JobManager's coroutine host so it can be paused, resumed or killed.
