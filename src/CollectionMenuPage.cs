@@ -363,8 +363,7 @@ public class CollectionMenuPage : NewMenuPage {
       }
     }
     else if(broadcast.name == "WidgetBarBroadcast") {
-      // Content arrives boxed as an int, so it is unboxed to int before the enum cast.
-      WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)(int)broadcast.content;
+      WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)broadcast.content;
       if(content == WidgetBarBroadcast.Content.Back) {
         PreviousPage();
       }

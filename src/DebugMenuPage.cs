@@ -151,8 +151,7 @@ public class DebugMenuPage : NewMenuPage
         }
         else if(broadcast.name == "WidgetBarBroadcast")
         {
-            // Content is boxed as an int, so it is unboxed before the enum cast.
-            WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)(int)broadcast.content;
+            WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)broadcast.content;
             if(content == WidgetBarBroadcast.Content.Back)
             {
                 PreviousPage();

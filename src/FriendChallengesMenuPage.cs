@@ -65,7 +65,7 @@ public class FriendChallengesMenuPage : NewMenuPage {
       }
     }
     else if(broadcast.name == "WidgetBarBroadcast") {
-      WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)(int)broadcast.content;
+      WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)broadcast.content;
       if(content == WidgetBarBroadcast.Content.Back) {
         PreviousPage();
       }

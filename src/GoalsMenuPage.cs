@@ -56,7 +56,7 @@ public class GoalsMenuPage : NewMenuPage
 
     public override bool Listen(IBroadcast broadcast)
     {
-        if ((WidgetBarBroadcast.Content)(int)broadcast.content == WidgetBarBroadcast.Content.Back)
+        if ((WidgetBarBroadcast.Content)broadcast.content == WidgetBarBroadcast.Content.Back)
         {
             PreviousPage();
         }

@@ -236,9 +236,7 @@ public class MoreMenuPage : NewMenuPage
 		}
 		else if (broadcast.name == "WidgetBarBroadcast")
 		{
-			// The broadcast content is boxed as an int, so it is unboxed to int before the cast to
-			// the enum.
-			WidgetBarBroadcast.Content theContent = (WidgetBarBroadcast.Content)(int)broadcast.content;
+			WidgetBarBroadcast.Content theContent = (WidgetBarBroadcast.Content)broadcast.content;
 			if(theContent == WidgetBarBroadcast.Content.Back)
 			{
 				PreviousPage();

@@ -159,7 +159,7 @@ public class NewSettingsMenuPage : NewMenuPage {
                 m_Root.disabledRecursive = false;
             }
         } else if (broadcast.name == "WidgetBarBroadcast") {
-            WidgetBarBroadcast.Content theContent = (WidgetBarBroadcast.Content)(int)broadcast.content;
+            WidgetBarBroadcast.Content theContent = (WidgetBarBroadcast.Content)broadcast.content;
             if (theContent == WidgetBarBroadcast.Content.Back) {
                 // Save settings.
                 Settings.comp.controlType = m_ControlType;

@@ -845,8 +845,7 @@ public class NewStuntsMenuPage : NewMenuPage
         
         if (broadcast.name == "WidgetBarBroadcast")
         {
-            // The content is unboxed as int before the enum cast.
-            WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)(int)broadcast.content;
+            WidgetBarBroadcast.Content content = (WidgetBarBroadcast.Content)broadcast.content;
             if (content == WidgetBarBroadcast.Content.Back)
             {
                 PreviousPage();

@@ -19,7 +19,7 @@ public class SpecialType : CustomMonoBehaviour, IBroadcastListener
     {
         if (broadcast.name == "StuntBroadcast")
         {
-            StuntBroadcast.Content content = (StuntBroadcast.Content) (int) broadcast.content;
+            StuntBroadcast.Content content = (StuntBroadcast.Content) broadcast.content;
             switch (content)
             {
                 case StuntBroadcast.Content.Play:

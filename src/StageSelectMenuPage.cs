@@ -87,7 +87,7 @@ public class StageSelectMenuPage : NewMenuPage
             // The stages take no touches while the popup is open.
             m_Root.disabledRecursive = ((PopupBoxBroadcast.Content)broadcast.content).action == PopupBoxBroadcast.Action.Opened;
         }
-        else if ((WidgetBarBroadcast.Content)(int)broadcast.content == WidgetBarBroadcast.Content.Back)
+        else if ((WidgetBarBroadcast.Content)broadcast.content == WidgetBarBroadcast.Content.Back)
         {
             PreviousPage();
         }

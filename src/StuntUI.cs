@@ -24,9 +24,7 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
   /// </summary>
   bool IBroadcastListener.Listen (IBroadcast broadcast) {
     if (broadcast.name == "ScoreboardBroadcast") {
-      // Scoreboard and stunt content arrive boxed as int and are cast through int to the enum;
-      // popup content is a class and is cast directly.
-      ScoreboardBroadcast.Content scoreboardBroadcastContent = (ScoreboardBroadcast.Content)(int)broadcast.content;
+      ScoreboardBroadcast.Content scoreboardBroadcastContent = (ScoreboardBroadcast.Content)broadcast.content;
       if (scoreboardBroadcastContent == ScoreboardBroadcast.Content.StartedSequence) {
       } else if (scoreboardBroadcastContent == ScoreboardBroadcast.Content.FinishedSequence) {
         m_ScoreboardFinishedSequence = true;
@@ -41,7 +39,7 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
         StuntCommon.comp.inStuntUI.disabled = false;
       }
     } else if (broadcast.name == "StuntBroadcast") {
-      StuntBroadcast.Content stuntBroadcastContent = (StuntBroadcast.Content)(int)broadcast.content;
+      StuntBroadcast.Content stuntBroadcastContent = (StuntBroadcast.Content)broadcast.content;
       Dev.Log("StuntUI listens to StuntBroadcast: {0}", stuntBroadcastContent);
       if (stuntBroadcastContent == StuntBroadcast.Content.Start) {
       } else if (stuntBroadcastContent == StuntBroadcast.Content.Intro) {

@@ -31,7 +31,7 @@ public class UITests : World
                 PopupBoxBroadcast.Content content = (PopupBoxBroadcast.Content)broadcast.content;
                 m_Root.disabledRecursive = content.action == PopupBoxBroadcast.Action.Created;
             }
-            else if ((WidgetBarBroadcast.Content)(int)broadcast.content == WidgetBarBroadcast.Content.Back)
+            else if ((WidgetBarBroadcast.Content)broadcast.content == WidgetBarBroadcast.Content.Back)
             {
                 PreviousPage();
             }
