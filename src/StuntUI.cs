@@ -382,7 +382,6 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
   /// level-up and viewer reward popups one after another.
   /// </summary>
   IEnumerator SuccessCoroutine () {
-    bool XualwaysTrue = true;
     StuntCommon.comp.inStuntUI.AllButtonsHidden();
     // The flag is reset before waiting, so only a FinishedSequence arriving after this point
     // releases the loop.
@@ -394,10 +393,10 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
     yield return StartCoroutine( PopupBox.WaitUntilNoActivePopupBox() );
 
     yield return new WaitForSeconds(0.5f);
-    StuntCommon.comp.inStuntUI.playAgainButtonHidden = (Game.comp.IsPlayingGoal() == XualwaysTrue);
+    StuntCommon.comp.inStuntUI.playAgainButtonHidden = Game.comp.IsPlayingGoal();
     StuntCommon.comp.inStuntUI.nextButtonHidden = false;
-    StuntCommon.comp.inStuntUI.challengeButtonHidden = (Game.comp.IsPlayingGoal() == XualwaysTrue);
-    StuntCommon.comp.inStuntUI.specialButtonHidden = (Game.comp.IsPlayingGoal() == XualwaysTrue);
+    StuntCommon.comp.inStuntUI.challengeButtonHidden = Game.comp.IsPlayingGoal();
+    StuntCommon.comp.inStuntUI.specialButtonHidden = Game.comp.IsPlayingGoal();
     // Social buttons are hidden offline and for the Chinese build; Twitter is also hidden when its
     // wrapper cannot post.
     if ( (Application.internetReachability == NetworkReachability.NotReachable) || Game.isChinese ) {
