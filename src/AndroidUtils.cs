@@ -8,9 +8,8 @@ public static class AndroidUtils {
 	/// two-character prefix leaves its second character in place. Throws on an empty string.
 	/// </summary>
 	public static string FormatPrice(string price) {
-        string str = string.Empty;
+        string str = price;
         char ch = price[0];
-        str = price;
         if ((ch < '0') || (ch > '9')) 
         {
             str = str.Remove(0, 1);

@@ -106,11 +106,10 @@ public class DebugMenuPage : NewMenuPage
         yPos -= yMov;
 
 		// Shows the detected system language at the top right for checking localisation.
-		string str = Game.systemLanguage;
-		NuiText l = NuiText.Create(null, m_FontRenderer, new Vector2(512.0f, 300.0f), str, 0.45f, Color.yellow, Dravevia.UIDEPTH.T);
-        l.parent = m_Root;
-        l.horizontalAnchor = Nui.HorizontalAnchor.Right;
-        l.spacing = -2.0f;
+		NuiText languageText = NuiText.Create(null, m_FontRenderer, new Vector2(512.0f, 300.0f), Game.systemLanguage, 0.45f, Color.yellow, Dravevia.UIDEPTH.T);
+        languageText.parent = m_Root;
+        languageText.horizontalAnchor = Nui.HorizontalAnchor.Right;
+        languageText.spacing = -2.0f;
     }
     
     void UpdatePage()

@@ -64,13 +64,11 @@ public class DownloadManager : MonoBehaviour {
     //  Subclasses can overide to provide alternative mechanism to locate Downloads (either pending or completed)
     //   for instance, to lookup based on AssetBundle Name.
     public virtual Download FindPendingDownload(string url) {
-        Download download = m_PendingDownloads.Find(d => d.url == url);
-        return download;
+        return m_PendingDownloads.Find(d => d.url == url);
     }
 
     public virtual Download FindCompletedDownload(string url) {
-        Download download = m_CompletedDownloads.Find(d => d.url == url);
-        return download;
+        return m_CompletedDownloads.Find(d => d.url == url);
     }
 
     protected void StartDownload(Download download)

@@ -273,9 +273,7 @@ public class InStuntUI : MonoBehaviour
 		if(labelWidth > 420.0f)
 		{
 			float scale = 420.0f / labelWidth;
-			Vector2 newScale = label.scale;
-			newScale *= scale;
-			label.scale = newScale;
+			label.scale *= scale;
 		}
 		
 		m_SpecialButton = NuiButton.Create("specialbutton", m_BlendRenderer, new Vector2(0.0f, 110.0f), "GreenButton_Normal.png", "GreenButton_Pressed.png", UIDEPTH.N);
@@ -444,9 +442,7 @@ public class InStuntUI : MonoBehaviour
 		if(labelWidth > 420.0f)
 		{
 			float scale = 420.0f / labelWidth;
-			Vector2 newScale = m_SpecialButtonLabel.scale;
-			newScale *= scale;
-			m_SpecialButtonLabel.scale = newScale;
+			m_SpecialButtonLabel.scale *= scale;
 		}
 	}
 }

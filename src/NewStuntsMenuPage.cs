@@ -288,11 +288,9 @@ public class NewStuntsMenuPage : NewMenuPage
         // can never equal stuntCount, so the notice stays hidden.
         for (int index = 0; index < NumStuntsPerPage; ++index)
         {
-            int localIndex = index;
-
-            if (localIndex < stuntCount)
+            if (index < stuntCount)
             {
-                int realIndex = m_StuntGroups[groupIndex].stunts[localIndex].realIndex;
+                int realIndex = m_StuntGroups[groupIndex].stunts[index].realIndex;
 
                 if (StuntDataManager.IsStuntOpen((uint)realIndex) == false)
                 {
@@ -622,7 +620,6 @@ public class NewStuntsMenuPage : NewMenuPage
         stuntPanel.m_Title = title;
 
         // description
-        string tsFont = string.Empty;
         maxStringWidth = 250.0f;
         float scale = 0.425f;
         float yPos = -15.0f;
@@ -632,7 +629,7 @@ public class NewStuntsMenuPage : NewMenuPage
             yPos = -10.0f;
         }
 
-        NuiFlowingText description = NuiFlowingText.Create("description", m_GothicFontRenderer, new Vector2(0.0f, yPos), maxStringWidth, tsFont, scale, Dravevia.UIColours.BROWN, Dravevia.UIDEPTH.T);
+        NuiFlowingText description = NuiFlowingText.Create("description", m_GothicFontRenderer, new Vector2(0.0f, yPos), maxStringWidth, string.Empty, scale, Dravevia.UIColours.BROWN, Dravevia.UIDEPTH.T);
         description.horizontalAnchor = Nui.HorizontalAnchor.Centre;
         description.alignment = Nui.Alignment.Centre;
 

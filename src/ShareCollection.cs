@@ -89,10 +89,9 @@ public class ShareCollection : MonoBehaviour
         elements = new List<Element>();
 
         // Run through each vehicle class for the one specific bit.
-        int numClasses = NUM_CLASSES;
         // Class indices run 0 to NUM_CLASSES - 1 and are cast straight to the enum, so the enum's
         // first three values must be the vehicle classes in that order.
-        for (int vehicleClassIndex = 0; vehicleClassIndex < numClasses; vehicleClassIndex++)
+        for (int vehicleClassIndex = 0; vehicleClassIndex < NUM_CLASSES; vehicleClassIndex++)
         {
             CarPartData.vehicleClasses vehicleClass = (CarPartData.vehicleClasses) vehicleClassIndex;
 

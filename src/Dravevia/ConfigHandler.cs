@@ -81,9 +81,7 @@ namespace Dravevia {
                 string[] data = m_Dictionary[key];
                 // An index past the stored values throws. Only a missing key returns an empty
                 // string.
-                string s = data[index];
-                
-                return s;
+                return data[index];
             }
             else {
                 return string.Empty;
