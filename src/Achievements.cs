@@ -225,9 +225,9 @@ public class Achievements : CustomMonoBehaviour, IBroadcastListener
         //accelerate beyond 200 kmp
         if (PlayerProgress.GetAchievementWon((int)Achievements.AchievementEnums.A_200KPH) == 0)
         {
-            // The cast compares through UnityEngine.Object, so a destroyed car component also
-            // counts as null and is fetched again.
-            if ((Object)m_CarSpeed == (Object)null)
+            // UnityEngine.Object's == counts a destroyed car component as null too, so it is
+            // fetched again.
+            if (m_CarSpeed == null)
                 m_CarSpeed = Car.comp.carSpeed;
 
             float speed = m_CarSpeed.kilometresPerHour;

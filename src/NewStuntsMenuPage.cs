@@ -351,7 +351,7 @@ public class NewStuntsMenuPage : NewMenuPage
         // between 0.5 and about 0.97.
         value = value & 31;
         if (value > 15) value = 31 - value;
-        ctr = (float)value / 32.0f;
+        ctr = value / 32.0f;
         ctr = ctr + 0.5f;
         blinkingColour.r = ctr;
         // Green and blue use other rates (50 and 40 per second) and start offsets (8 and 13), so
@@ -360,14 +360,14 @@ public class NewStuntsMenuPage : NewMenuPage
         value = (int)ctr + 8;
         value = value & 31;
         if (value > 15) value = 31 - value;
-        ctr = (float)value / 32.0f;
+        ctr = value / 32.0f;
         ctr = ctr + 0.5f;
         blinkingColour.g = ctr;
         ctr = Time.time * 40;
         value = (int)ctr + 13;
         value = value & 31;
         if (value > 15) value = 31 - value;
-        ctr = (float)value / 32.0f;
+        ctr = value / 32.0f;
         ctr = ctr + 0.5f;
         blinkingColour.b = ctr;
 
@@ -672,7 +672,7 @@ public class NewStuntsMenuPage : NewMenuPage
         // Each panel has its own renderer, so m_StuntImageRenderers needs at least
         // NumStuntsPerPage entries. RefreshStuntPanel swaps that renderer's material to change the
         // picture.
-        NuiPicture image = NuiPicture.Create("image", m_StuntImageRenderers[index], new Vector2(0.0f, 90.0f), (string)null, Dravevia.UIDEPTH.V, uvDimensions, uvOffset);
+        NuiPicture image = NuiPicture.Create("image", m_StuntImageRenderers[index], new Vector2(0.0f, 90.0f), null, Dravevia.UIDEPTH.V, uvDimensions, uvOffset);
         image.parent = background;
         image.size = dimensions;
 

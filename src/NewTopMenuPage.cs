@@ -214,14 +214,13 @@ public class NewTopMenuPage : NewMenuPage
         if (firstGoal != -1 && !stuntIsFresh)
         {
             string scenarioName = Goals.GetGoalScenarioName(firstGoal);
-            // The stunt number is cast to int here and back to uint below; the goal path sets
-            // selectedGoal but not selectedGroup.
-            int stuntNum        = (int)StuntDataManager.FindStuntNumberFromScenarioName(scenarioName);
+            // The goal path sets selectedGoal but not selectedGroup.
+            uint stuntNum       = StuntDataManager.FindStuntNumberFromScenarioName(scenarioName);
             int stage           = Goals.GetChallengeNumber(firstGoal);
             int carClass        = Goals.GetCarClass(firstGoal);
 
             //needs to be done for GaragePage to know what car to display
-            Game.comp.selectedStunt     = (uint)stuntNum;
+            Game.comp.selectedStunt     = stuntNum;
             Game.comp.selectedChallenge = (uint)stage;
             Game.comp.selectedCar       = (uint)carClass;
             Game.comp.selectedGoal = firstGoal;
@@ -741,7 +740,7 @@ public class NewTopMenuPage : NewMenuPage
 
             // Maps the wave to brightness 0.5 to about 0.73, e.g. step 15 gives 15/32/2+0.5 =
             // 0.734.
-            val = (float)valInt/32f;
+            val = valInt/32f;
             
             val /= 2;
 

@@ -163,7 +163,7 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
       // the NewStunt broadcast is handled.
       int grouptoshow = 0;
       int newstunttoshow=StuntRewards.GetDirectToNewlyOpenedStunt();
-      grouptoshow = StuntDataManager.GetGroupNumForStunt ( (uint) newstunttoshow);
+      grouptoshow = StuntDataManager.GetGroupNumForStunt ( newstunttoshow);
       StuntGroupsBar.SetGroupToShow(grouptoshow);
 
       BroadcastManager.comp.QueueBroadcast(new StuntUIBroadcast(StuntUIBroadcast.Content.NewStunt));
@@ -236,7 +236,7 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
 
         int grouptoshow = 0;
         int newstunttoshow=StuntRewards.GetDirectToNewlyOpenedStunt();
-        grouptoshow = StuntDataManager.GetGroupNumForStunt ( (uint) newstunttoshow);
+        grouptoshow = StuntDataManager.GetGroupNumForStunt ( newstunttoshow);
         StuntGroupsBar.SetGroupToShow(grouptoshow);
 
         BroadcastManager.comp.QueueBroadcast(new StuntUIBroadcast(StuntUIBroadcast.Content.NewStunt));

@@ -127,7 +127,7 @@ namespace UnityEngine
                 go = ((Component)original).gameObject;
             }
             GameObject copy = Engine.Clone(go, position, rotation);
-            return original is Component ? (Object)copy.GetComponent(original.GetType()) : copy;
+            return original is Component ? copy.GetComponent(original.GetType()) : copy;
         }
 
         /// <summary>
