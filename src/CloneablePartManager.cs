@@ -31,13 +31,13 @@ public class CloneablePartManager : CustomMonoBehaviour
 
 	virtual public void RegisterPart( CloneablePart part )
 	{
-		CloneablePart me = m_Parts.Find( (CloneablePart other) => { return other.id == part.id; } );
+		CloneablePart existing = m_Parts.Find( (CloneablePart other) => { return other.id == part.id; } );
 
 		// Duplicate ids are asserted; outside debug builds the duplicate is destroyed and the
 		// first part stays.
-		Dev.Assert( null == me, "Duplicated Cloneable Part ID: " + part.id );
+		Dev.Assert( null == existing, "Duplicated Cloneable Part ID: " + part.id );
 
-		if( me == null )
+		if( existing == null )
 		{
 			m_Parts.Add( part );
 			// Templates are kept inactive under this manager so they are never seen or simulated.

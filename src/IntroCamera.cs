@@ -23,20 +23,20 @@ public class IntroCamera : CustomMonoBehaviour {
 		
 		// The angle swings back and forth between -3.14 and 3.14 rad, so the camera sweeps nearly
 		// a full circle and then reverses. It uses fixedTime, so it moves in physics steps.
-		float dt = Mathf.Sin(Time.fixedTime/4.0f);
-		dt *= 3.14f;
+		float angle = Mathf.Sin(Time.fixedTime/4.0f);
+		angle *= 3.14f;
 		
-		float distsin = Mathf.Cos(Time.fixedTime/3.0f);
+		float distance = Mathf.Cos(Time.fixedTime/3.0f);
 		// Remaps cosine from -1..1 to 0..1, then to a distance of 3.5..10.
-		distsin++;
-		distsin/=2.0f;
+		distance++;
+		distance/=2.0f;
 		
-		distsin *= 6.5f;
-		distsin += 3.5f;
+		distance *= 6.5f;
+		distance += 3.5f;
 		
-		m_OffsetFromCar.x = Mathf.Sin(dt) * distsin;
-		m_OffsetFromCar.z	= Mathf.Cos(dt) * distsin;		
+		m_OffsetFromCar.x = Mathf.Sin(angle) * distance;
+		m_OffsetFromCar.z	= Mathf.Cos(angle) * distance;		
 		// Height is half the distance, which gives 1.75..5.
-		m_OffsetFromCar.y = distsin / 2.0f;
+		m_OffsetFromCar.y = distance / 2.0f;
 	}
 }

@@ -79,39 +79,39 @@ public class MoreMenuPage : NewMenuPage
 			m_ChallengesNotificationText.text = goalCount < 10 ? goalCount.ToString() : "!";
 		}
 
-		bool hideChallenges = false;
+		bool lockChallenges = false;
 
 		// The challenges button stays locked until the player has beaten goals, and while the
 		// first active goal is 1, 2 or 3.
 		if(PlayerProgress.GetHasPlayerBeatenGoals(0) == 0)
 		{
-			hideChallenges = true;
+			lockChallenges = true;
 		}
 		else {
 			if(Goals.GetFirstActiveGoalNumber() == 1
 			   || Goals.GetFirstActiveGoalNumber() == 2
 			   || Goals.GetFirstActiveGoalNumber() == 3)
 			{
-				hideChallenges = true;
+				lockChallenges = true;
 			}
 		}
 
 		// With no active goals the button is locked whatever the progress checks above decided.
 		if(goalCount == 0)
 		{
-			hideChallenges = true;
+			lockChallenges = true;
 		}
 
 		// This check runs last so that it overrides every lock rule above.
 		if(PlayerProgress.GetEverythingOpen() == 1)
 		{
-			hideChallenges = false;
+			lockChallenges = false;
 		}
 
-		m_ChallengesButton.locked = hideChallenges;
+		m_ChallengesButton.locked = lockChallenges;
 
 		// A locked button never shows the badge, even when goals are active.
-		if(hideChallenges)
+		if(lockChallenges)
 		{
 			m_ChallengesNotificationPicture.hiddenRecursive = true;
 		}

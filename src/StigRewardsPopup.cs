@@ -26,8 +26,8 @@ public class StigRewardsPopup : PopupBox
 		for( int i = 0; i < labels.Length; i++ )
 		{
 			int button = i;
-			NuiButton pressed = Utils.AddButton( m_Root, labels[ i ], m_BlendRenderer, new Vector2( 0.0f, 60.0f - 170.0f * i ), () => onButtonPressed( button ) );
-			Utils.AddText( pressed, "label", m_TextRenderer, new Vector2( 0.0f, 10.0f ), labels[ i ] );
+			NuiButton buttonControl = Utils.AddButton( m_Root, labels[ i ], m_BlendRenderer, new Vector2( 0.0f, 60.0f - 170.0f * i ), () => onButtonPressed( button ) );
+			Utils.AddText( buttonControl, "label", m_TextRenderer, new Vector2( 0.0f, 10.0f ), labels[ i ] );
 		}
 		m_Root.hiddenRecursive = true;
 	}

@@ -45,7 +45,7 @@ namespace Prime31
         public string loginId;
 
         internal string appId;
-        internal string sessionId;
+        internal string sessionUserId;
 
         public void graphRequest(string graphPath, Action<string, object> completionHandler)
         {
@@ -56,7 +56,7 @@ namespace Prime31
         {
             PluginCalls.Add("Facebook.graphRequest {0} {1}", graphPath, verb);
             Hashtable user;
-            string error = Find(graphPath == "me" ? sessionId : graphPath, out user);
+            string error = Find(graphPath == "me" ? sessionUserId : graphPath, out user);
             completionHandler(error, error == null ? new Hashtable(user) : null);
         }
 
@@ -85,10 +85,10 @@ namespace Prime31
         {
             PluginCalls.Add("Facebook.getFriends");
             Hashtable user;
-            string error = Find(sessionId, out user);
+            string error = Find(sessionUserId, out user);
             ArrayList data = new ArrayList();
             List<string> ids;
-            if (error == null && friends.TryGetValue(sessionId, out ids))
+            if (error == null && friends.TryGetValue(sessionUserId, out ids))
             {
                 foreach (string id in ids)
                 {
@@ -104,19 +104,19 @@ namespace Prime31
         void Post(Hashtable post, Action<string, object> completionHandler)
         {
             Hashtable user;
-            string error = Find(sessionId, out user);
+            string error = Find(sessionUserId, out user);
             if (error == null)
             {
-                post["from"] = sessionId;
+                post["from"] = sessionUserId;
                 posts.Add(post);
             }
-            completionHandler(error, error == null ? new Hashtable { { "id", sessionId + "_" + posts.Count } } : null);
+            completionHandler(error, error == null ? new Hashtable { { "id", sessionUserId + "_" + posts.Count } } : null);
         }
 
         string Find(string id, out Hashtable user)
         {
             user = null;
-            if (sessionId == null)
+            if (sessionUserId == null)
             {
                 return "An active access token must be used.";
             }

@@ -21,7 +21,7 @@ namespace Prime31
             }
             if (graph.users.ContainsKey(graph.loginId))
             {
-                graph.sessionId = graph.loginId;
+                graph.sessionUserId = graph.loginId;
                 FacebookManager.OnLoginSucceeded();
             }
             else
@@ -33,13 +33,13 @@ namespace Prime31
         public static void logout()
         {
             PluginCalls.Add("FacebookAndroid.logout");
-            Facebook.instance.sessionId = null;
+            Facebook.instance.sessionUserId = null;
         }
 
         public static bool isSessionValid()
         {
             PluginCalls.Add("FacebookAndroid.isSessionValid");
-            return Facebook.instance.sessionId != null;
+            return Facebook.instance.sessionUserId != null;
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Prime31
         public static readonly List<string> posts = new List<string>();
 
         static bool s_Initialized;
-        static string s_LoggedIn;
+        static string s_LoggedInAccount;
 
         static TwitterAndroid()
         {
@@ -29,7 +29,7 @@ namespace Prime31
                 account = null;
                 posts.Clear();
                 s_Initialized = false;
-                s_LoggedIn = null;
+                s_LoggedInAccount = null;
             };
         }
 
@@ -48,7 +48,7 @@ namespace Prime31
         public static bool isLoggedIn()
         {
             PluginCalls.Add("TwitterAndroid.isLoggedIn");
-            return s_LoggedIn != null;
+            return s_LoggedInAccount != null;
         }
 
         public static void showLoginDialog()
@@ -56,15 +56,15 @@ namespace Prime31
             PluginCalls.Add("TwitterAndroid.showLoginDialog");
             if (s_Initialized)
             {
-                s_LoggedIn = account;
+                s_LoggedInAccount = account;
             }
         }
 
         public static void postStatusUpdate(string status, byte[] image)
         {
-            string post = s_LoggedIn + ": " + status + (image != null ? " [" + image.Length + " bytes]" : "");
+            string post = s_LoggedInAccount + ": " + status + (image != null ? " [" + image.Length + " bytes]" : "");
             PluginCalls.Add("TwitterAndroid.postStatusUpdate {0}", post);
-            if (s_LoggedIn != null)
+            if (s_LoggedInAccount != null)
             {
                 posts.Add(post);
             }
