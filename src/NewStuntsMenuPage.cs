@@ -383,7 +383,7 @@ public class NewStuntsMenuPage : NewMenuPage
                 bool bought = !(PlayerProgress.GetHasPlayerBoughtStunt((uint)realIndex) == 0);
                 if (bought == true)
                 {
-                    for (uint trophyIndex = 0; trophyIndex < 4; ++trophyIndex)
+                    for (uint trophyIndex = 0; trophyIndex < StuntDataManager.NumChallenges; ++trophyIndex)
                     {
                         int multiplier = (int)trophyIndex + 1;
 
@@ -570,7 +570,7 @@ public class NewStuntsMenuPage : NewMenuPage
         trophyContainer.parent = background;
         stuntPanel.m_TrophyContainter = trophyContainer;
 
-        stuntPanel.m_Trophies = new NuiMultiPicture[4];
+        stuntPanel.m_Trophies = new NuiMultiPicture[StuntDataManager.NumChallenges];
         Vector2 offset = new Vector2();
         float step = 60.0f;
 
@@ -584,7 +584,7 @@ public class NewStuntsMenuPage : NewMenuPage
             "TrophyGold_Normal.png",
         };
 
-        for (int trophyIndex = 0; trophyIndex < 4; ++trophyIndex)
+        for (int trophyIndex = 0; trophyIndex < StuntDataManager.NumChallenges; ++trophyIndex)
         {
             string name = "trophy " + trophyIndex;
 
@@ -812,7 +812,7 @@ public class NewStuntsMenuPage : NewMenuPage
             }
 
             // Trophy shows the best tier earned, with gold above silver above bronze.
-            for (uint trophyIndex = 0; trophyIndex < 4; ++trophyIndex)
+            for (uint trophyIndex = 0; trophyIndex < StuntDataManager.NumChallenges; ++trophyIndex)
             {
                 bool bronze, silver, gold;
                 StuntDataManager.QuickCheckForTrophies((uint)realIndex, trophyIndex, out bronze, out silver, out gold);
