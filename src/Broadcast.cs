@@ -65,7 +65,7 @@ public interface IBroadcastListener
     /// <summary>
     /// IBroadcastListener should consume msg if it intends for those that followed to not also consume this broadcast also.
     /// </summary>
-    /// <param name="msg">The message contents of the broadcast.</param>
+    /// <param name="broadcast">The message contents of the broadcast.</param>
     /// <returns>True indicates no further listeners should be called for this broadcast.</returns>
     bool Listen(IBroadcast broadcast);
 }

@@ -41,7 +41,7 @@ public static class Dev
     }
 
     #region LOGGING - disabled for release/non-debug builds
-    // Logging (constituitional-aware)
+    // Logging (Conditional-aware)
     [Conditional("LOG")]
     public static void Log(object s, params object[] p)
     {
@@ -83,7 +83,7 @@ public static class Dev
     #endregion
 
     #region ASSERT - disabled if ASSERT is not defined
-    // Assert (constituitional-aware)
+    // Assert (Conditional-aware)
     [Conditional("ASSERT")]
     public static void Assert(bool b)
     {

@@ -356,9 +356,6 @@ public class FacebookWrapper : MonoBehaviour
 			Dev.Log("gender:{0} locale:{1}", gender, locale);
 			Game.comp.analytics.PlayerInfo(gender,locale);
 		}
-		else
-		{
-		}
 	}
 	/// <summary>
 	/// StopAllCoroutines also stops a Start still waiting for the config, so that Start is begun

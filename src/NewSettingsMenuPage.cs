@@ -33,8 +33,8 @@ public class NewSettingsMenuPage : NewMenuPage {
 
         m_BroadcastListenerHelper = new BroadcastListenerHelper(BroadcastManager.comp, this,
             new string[] { "PopupBoxBroadcast", "WidgetBarBroadcast", "StoreBroadcast" });
-        // Attach here so popup and Back broadcasts reach Listen; "StoreBroadcast" is registered
-        // but Listen does not handle it.
+        // base.Start's Disable detaches this again; Enable attaches it while the page is shown.
+        // "StoreBroadcast" is registered but Listen does not handle it.
         m_BroadcastListenerHelper.Attach();
 
         m_RootContainer = NuiContainer.Create("root container", Vector2.zero);

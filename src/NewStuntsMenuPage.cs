@@ -392,10 +392,9 @@ public class NewStuntsMenuPage : NewMenuPage
 
                         if (gold == true)
                         {
-                            // With four slots the most a bought stunt can reach is 4 * 100 + 3 *
-                            // (1 + 2 + 3 + 4) = 430, above the 399 of an unbought stunt. So once
-                            // any trophy exists, an unbought open stunt can outrank it for the
-                            // blink.
+                            // Each trophy adds at least 100, so a bought stunt scores below the 399
+                            // of an unbought open stunt, and blinks before it, until all four
+                            // slots hold a trophy (at least 4 * 100 + 1 + 2 + 3 + 4 = 410).
                             colourChoice[panelIndex] += 100 + (3 * multiplier);
                         }
                         else if (silver == true)

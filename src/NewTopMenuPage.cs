@@ -369,7 +369,8 @@ public class NewTopMenuPage : NewMenuPage
         }
 
         // Shortcuts are laid out left to right 115 units apart, skipping hidden ones, e.g. with
-        // GameCircle ready: leaderboard at 0, settings at 115, the next slot at 230.
+        // GameCircle ready: the OpenFeint/GameCircle button at 0, settings at 115, the evledex
+        // button at 230.
         const float spacing = 115;
         float pos = 0;
 

@@ -32,7 +32,7 @@ public class ShareCollection : MonoBehaviour
         public int level;
     };
     List<Element> elements;
-    static readonly int NUM_CLASSES = 3; // normal, pro, special
+    static readonly int NUM_CLASSES = 3; // compact, sports, utility
 
     CollectionImageMap m_CollectionImageMap;
 
@@ -139,7 +139,7 @@ public class ShareCollection : MonoBehaviour
 
         int numElements = elements.Count;
 
-        // More than 30 icons selects the smallest layout, which only logs this warning.
+        // More than 30 icons selects the smallest layout, which only logs this error.
         if (numElements > 30)
         {
             Dev.LogError("Note for Jonas: Test Collection Sharing!");

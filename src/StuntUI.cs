@@ -362,8 +362,8 @@ public class StuntUI : CustomMonoBehaviour, IBroadcastListener {
     }
 
     /// <summary>
-    /// True while playing a goal or on goals 1 to 3, unless a newly opened stunt exists, in which
-    /// case the end-of-stunt popup is shown instead.
+    /// True while playing a goal or on goals 1 to 3, unless a newly opened stunt is recorded (any
+    /// value but 0, the -1 of the chain's end too), in which case the end-of-stunt popup is shown.
     /// </summary>
     bool ShouldKickStraightBackToMainMenu()
     {

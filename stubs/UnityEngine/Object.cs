@@ -78,7 +78,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The object goes at the end of the frame; until then it still compares unequal to null.
+        /// The object goes at the end of the frame, or at once outside a frame; until then it still
+        /// compares unequal to null.
         /// </summary>
         public static void Destroy(Object obj)
         {

@@ -32,7 +32,7 @@ namespace UnityEngine
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
         /// <summary>
-        /// The sum of the forces added, kept for the host's physics (not a Unity member).
+        /// The sum of the forces added, kept for the tests to read (not a Unity member).
         /// </summary>
         public Vector3 addedForce { get { return m_AddedForce; } }
 
